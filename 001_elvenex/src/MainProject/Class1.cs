@@ -1,0 +1,6 @@
+namespace MainProject
+{
+    public class Class1
+    {
+    }
+}

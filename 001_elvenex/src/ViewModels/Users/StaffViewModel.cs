@@ -1,0 +1,9 @@
+namespace elvenex.ViewModels.Users
+{
+    public class StaffViewModel
+    {
+        public StaffViewModel()
+        {
+        }
+    }
+}

@@ -1,0 +1,80 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using elvenex.ViewModels.Marks;
+using elvenex.Models.Marks;
+using Plugin.Multilingual;
+using Plugin.RestClient;
+using Acr.UserDialogs;
+
+namespace elvenex.Views.Marks
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PageTerm3: ContentPage
+    {
+        public PageTerm3()
+        {
+            InitializeComponent();
+            FlowDirection = Helpers.Static.GetFlowDirection();
+        }
+
+        private void ListView_ItemTapped(object sender, ItemTappedEventArgs e)
+        {
+            var viewModel = BindingContext as TermsViewModels;
+            var item = e.Item as Term;
+            if (viewModel == null)
+                return;
+            viewModel.HideShowTerms(item);
+        }
+        private async void GetGrades_Clicked(object sender, EventArgs args)
+        {
+            try
+            {
+                using (UserDialogs.Instance.Loading(AppResources.loading))
+                {
+                    try
+                    {
+                        RestClient<Term> restClient = new RestClient<Term>();
+                        var gr = await restClient.GetObjAsync("api/GradeSubject/PrintStudentMarksMobile?studentId=" + Helpers.Static.UserId.ToString());
+                        Helpers.Static.Load = true;
+                        if (gr != "Error")
+                        {
+                            try
+                            {
+                                Device.OpenUri(new Uri(gr));
+                            }
+                            catch (Exception e) { }
+                        }
+                        else
+                        {
+                            await DisplayAlert(AppResources.term_error, "", AppResources.ok);
+                            await Navigation.PopModalAsync();
+                            return;
+                        }
+
+                    }
+                    catch (Exception e)
+                    {
+                        await DisplayAlert(AppResources.term_error, "", AppResources.ok);
+                        return;
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                await DisplayAlert(AppResources.term_error, "", AppResources.ok);
+                return;
+            }
+        }
+
+        private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+        }
+
+        private void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
+        {
+            DisplayAlert("Hi", "Hi", "Ok");
+        }
+
+    }
+}
