@@ -1,4 +1,5 @@
 using System.Windows.Input;
+using elvenex.Common;
 using Xamarin.Forms;
 
 namespace elvenex.Controls
@@ -48,6 +49,8 @@ namespace elvenex.Controls
 			get { return (ICommand)GetValue(CommandProperty); }
 			set { SetValue(CommandProperty, value); }
 		}
+
+		public ButtonType Type { get; set; }
 
 		public object CommandParameter
         {

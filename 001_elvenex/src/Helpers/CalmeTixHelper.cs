@@ -2,7 +2,7 @@ using elvenex.Common;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
-using ImageButton = elvenex.Common.ImageButton;
+using ImageButton = elvenex.Controls.ImageButton;
 
 namespace elvenex.Helpers
 {

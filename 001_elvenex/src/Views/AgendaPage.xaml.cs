@@ -20,7 +20,7 @@ namespace elvenex.Views
             BindingContext = new AssignmentViewModel();
         }
 
-        void listView_ItemTapped(object sender, ItemTapEventArgs e)
+        void listView_ItemTapped(object sender, ItemTappedEventArgs e)
         {
             try
             {

@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using BottomBar.XamarinForms;
-using elvenex.Resx;
 using elvenex.Views.Marks;
 using elvenex.Views.Fees;
 using elvenex.Services;

@@ -218,7 +218,7 @@ namespace elvenex.Views
         public async void SignOut()
         {
 
-            if (await DisplayAlert(elvenex.Resx.AppResources.exist, elvenex.Resx.AppResources.confirm_logout, elvenex.Resx.AppResources.ok, elvenex.Resx.AppResources.cancel))
+            if (await DisplayAlert(AppResources.exist, AppResources.confirm_logout, AppResources.ok, AppResources.cancel))
             {
                 App.storeService.DeleteCredentials();
                 Static.UserName = default;

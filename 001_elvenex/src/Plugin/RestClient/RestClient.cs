@@ -109,7 +109,7 @@ namespace Plugin.RestClient
 			}
 		}  
 
-		public async Task<object> GetObjAsync(string relativeUrl)
+		public async Task<dynamic> GetObjAsync(string relativeUrl)
 		{
 			string token = Static.token;
             HttpClient client = new HttpClient();

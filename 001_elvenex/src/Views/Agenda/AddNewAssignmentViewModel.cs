@@ -1,4 +1,3 @@
-using elvenex.Model;
 using elvenex.Services;
 using System;
 using System.ComponentModel;

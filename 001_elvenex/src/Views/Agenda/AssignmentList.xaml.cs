@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 using Syncfusion.XForms.Buttons;
 using elvenex.Helpers;
 using elvenex.Models;
-using elvenex.Views.Messages;
 using elvenex.Models.Assignments;
 using Plugin.RestClient;
 

@@ -1,5 +1,5 @@
 using Android.Content;
-using Syncfusion.Platform;
+using Mapping = Syncfusion.Platform.Mapping;
 using Syncfusion.XForms.Expander;
 
 

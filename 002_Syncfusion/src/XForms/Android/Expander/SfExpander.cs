@@ -735,7 +735,7 @@ namespace Syncfusion.XForms.Android.Expander
             if (!IsViewLoaded || isInDisposing || this.HeaderView == null || this.Content == null)
                 return;
 
-            this.HeaderView.UpdateIconViewDirection(to: newvalue);
+            this.HeaderView.UpdateIconViewDirection(newvalue);
             this.UpdateContentViewLayoutAndVisibility();
             this.InvalidateView();
         }
@@ -758,7 +758,7 @@ namespace Syncfusion.XForms.Android.Expander
                 return;
             }
             this.HeaderView.UpdateIconView();
-            var contentIndex = this.HeaderIconPosition == IconPosition.End ? 0 : 1;
+            var contentIndex = this.HeaderIconPosition == IconPosition.End || this.HeaderView.IconView == null ? 0 : 1;
             this.HeaderView.AddChildView(newvalue, contentIndex);
             this.InvalidateView();
         }

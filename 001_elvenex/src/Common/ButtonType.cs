@@ -1,0 +1,8 @@
+namespace elvenex.Common
+{
+    public enum ButtonType
+    {
+        Add,
+        Info
+    }
+}

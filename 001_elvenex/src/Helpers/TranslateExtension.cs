@@ -1,0 +1,22 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace elvenex.Helpers
+{
+    /// <summary>
+    /// Gives the app's text for a resource key: {translator:Translate Text=key}.
+    /// </summary>
+    [ContentProperty("Text")]
+    public class TranslateExtension : IMarkupExtension
+    {
+        public string Text { get; set; }
+
+        public object ProvideValue(IServiceProvider serviceProvider)
+        {
+            if (Text == null)
+                return "";
+            return AppResources.ResourceManager.GetString(Text, AppResources.Culture) ?? Text;
+        }
+    }
+}
