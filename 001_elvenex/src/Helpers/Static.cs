@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
+using System.Threading;
 using Xamarin.Forms;
 
 namespace elvenex.Helpers
@@ -50,7 +51,7 @@ namespace elvenex.Helpers
         public static dynamic MarksObject;
         public static object FeesObject;
 
-        static bool reporting;
+        static readonly AsyncLocal<bool> reporting = new AsyncLocal<bool>();
 
         public static FlowDirection GetFlowDirection()
         {
@@ -75,14 +76,14 @@ namespace elvenex.Helpers
         }
 
         /// <summary>
-        /// Sends the error to the server. It never throws, and an error raised while sending is not
-        /// sent again.
+        /// Sends the error to the server. It never throws, and an error raised while sending one is
+        /// not sent.
         /// </summary>
         public static async void RegisterError(this Exception ex, string page, string method = "", string extra = "")
         {
-            if (reporting)
+            if (reporting.Value)
                 return;
-            reporting = true;
+            reporting.Value = true;
             try
             {
                 var error = new MobileError
@@ -101,10 +102,6 @@ namespace elvenex.Helpers
             catch (Exception)
             {
             }
-            finally
-            {
-                reporting = false;
-            }
         }
 
         /// <summary>
@@ -112,9 +109,9 @@ namespace elvenex.Helpers
         /// </summary>
         public static async void RegisterLoginError(Exception ex, string method, string message, int userId, string userType, string controller, int schoolId)
         {
-            if (reporting)
+            if (reporting.Value)
                 return;
-            reporting = true;
+            reporting.Value = true;
             try
             {
                 var error = new NotificationError(message, ex?.ToString(), method, schoolId)
@@ -130,10 +127,6 @@ namespace elvenex.Helpers
             }
             catch (Exception)
             {
-            }
-            finally
-            {
-                reporting = false;
             }
         }
     }
