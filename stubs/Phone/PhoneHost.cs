@@ -1,6 +1,7 @@
 // Stand-in for the phone's screen and touch input: it runs the app on the Phone platform services,
-// answers the alert, action-sheet and prompt messages that Xamarin.Forms pages send, shows pages
-// appearing and disappearing as a device does, and carries out the typed commands.
+// answers the alert, action-sheet and prompt messages that Xamarin.Forms pages send, opens a picker
+// that the app focuses, shows pages appearing and disappearing as a device does, and carries out the
+// typed commands.
 using elvenex;
 using System;
 using System.Collections.Generic;
@@ -22,6 +23,7 @@ namespace Phone
         readonly List<object> dialogs = new List<object>();
         readonly HashSet<Page> busyPages = new HashSet<Page>();
         readonly HashSet<Page> appeared = new HashSet<Page>();
+        readonly HashSet<Picker> pickers = new HashSet<Picker>();
 
         /// <summary>What the app handed to the phone's share sheet, in order.</summary>
         public readonly List<string> Shared = new List<string>();
@@ -110,6 +112,7 @@ namespace Phone
             var verb = parts[0];
             var rest = parts.Length > 1 ? parts[1].Trim() : "";
             var screen = new PhoneScreen(Chain(false));
+            Chain(false).ForEach(HookPickers);
             switch (verb)
             {
                 case "type":
@@ -174,6 +177,30 @@ namespace Phone
                 default:
                     throw new ArgumentException("unknown command " + verb);
             }
+        }
+
+        /// <summary>
+        /// A picker that the app focuses, hidden or not, opens its items as a sheet, as a device's
+        /// picker dialog does; answering with an item picks it.
+        /// </summary>
+        void HookPickers(Element element)
+        {
+            if (element is Picker picker && pickers.Add(picker))
+            {
+                picker.FocusChangeRequested += (sender, e) =>
+                {
+                    e.Result = true;
+                    var sheet = new ActionSheetArguments(picker.Title, "Cancel", null, picker.Items.ToList());
+                    sheet.Result.Task.ContinueWith(t =>
+                    {
+                        if (picker.Items.Contains(t.Result))
+                            picker.SelectedIndex = picker.Items.IndexOf(t.Result);
+                    }, System.Threading.Tasks.TaskContinuationOptions.ExecuteSynchronously);
+                    Open(sheet);
+                };
+            }
+            foreach (var child in ((IElementController)element).LogicalChildren)
+                HookPickers(child);
         }
 
         static void Tap(Element element)

@@ -90,6 +90,8 @@ namespace Phone
                 output.Add(new string(' ', depth * 2) + text);
             if (element is ListView list)
             {
+                if (list.Header is View header)
+                    Walk(header, depth + 1, output);
                 WalkList(list, depth + 1, output);
                 return;
             }
