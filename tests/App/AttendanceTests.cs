@@ -38,10 +38,13 @@ namespace Tests.App
                 Assert.Contains("1. Adam Karim | Switch Switch_btn: off", screen);
                 Assert.Contains("3. Tom Nasser | Switch Switch_btn: on", screen);
                 Assert.Null(new PhoneScreen(PhoneHost.Chain(false)).Named("NFLabel"));
-                session.Do("switch Switch_btn 1", "switch Switch_btn 3", Date(-1));
+                // On and off again: the off deletes by the id that the on got back.
+                session.Do("switch Switch_btn 1", "switch Switch_btn 1", "switch Switch_btn 3", Date(-1));
                 screen = session.Do(Date(0));
-                Assert.Contains("1. Adam Karim | Switch Switch_btn: on", screen);
+                Assert.Contains("1. Adam Karim | Switch Switch_btn: off", screen);
                 Assert.Contains("3. Tom Nasser | Switch Switch_btn: off", screen);
+                session.Do("switch Switch_btn 1", Date(-1));
+                Assert.Contains("1. Adam Karim | Switch Switch_btn: on", session.Do(Date(0)));
                 session.Do("toolbar 1", "answer OK");
                 session.LogIn("adam", "adam123");
                 Assert.Contains("1. " + Day(0) + " | Reason Not Set", session.Do("tab Attendance"));
