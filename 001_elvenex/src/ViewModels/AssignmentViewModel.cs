@@ -94,6 +94,9 @@ namespace elvenex.ViewModels
                     this.Assignments = await new AssignmentService().GetAssignmentsAsync(value);
                 }
 
+                // Loads overlap (the constructor and InitializeDataAsync both load): keep only this one's rows.
+                this.SelectedAssignment.Clear();
+
                 if (this.Assignments != null)
                 {
 
