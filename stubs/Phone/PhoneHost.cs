@@ -120,8 +120,11 @@ namespace Phone
                         break;
                     }
                 case "tap":
-                    Tap(screen.Find(rest));
-                    break;
+                    {
+                        var nth = System.Text.RegularExpressions.Regex.Match(rest, "^(.+) #(\\d+)$");
+                        Tap(nth.Success ? screen.Find(nth.Groups[1].Value, int.Parse(nth.Groups[2].Value)) : screen.Find(rest));
+                        break;
+                    }
                 case "item":
                     screen.Rows.ElementAtOrDefault(int.Parse(rest) - 1)?.Tap();
                     break;
@@ -188,7 +191,7 @@ namespace Phone
                 var tap = (e as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
                 if (tap != null)
                 {
-                    typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tap, new object[] { e });
+                    typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(tap, new object[] { e });
                     return;
                 }
                 if (e is Cell cell && cell.Parent is ListView list)

@@ -75,6 +75,13 @@ namespace Phone
                 ?? throw new ArgumentException("nothing on screen is named or reads " + nameOrText);
         }
 
+        /// <summary>The Nth (from 1) visible element with that x:Name or that text.</summary>
+        public Element Find(string nameOrText, int n)
+        {
+            return elements.Where((e, i) => e.StyleId == nameOrText || texts[i] == nameOrText).ElementAtOrDefault(n - 1)
+                ?? throw new ArgumentException("no " + n + ". element on screen is named or reads " + nameOrText);
+        }
+
         public Element Named(string name) => AllNamed(name).FirstOrDefault();
 
         public IEnumerable<Element> AllNamed(string name) => elements.Where(e => e.StyleId == name);
@@ -166,9 +173,9 @@ namespace Phone
         {
             switch (element)
             {
-                case Label _:
+                case Label label:
                     var text = Text(element);
-                    return string.IsNullOrWhiteSpace(text) ? null : text.Trim();
+                    return string.IsNullOrWhiteSpace(text) ? null : text.Trim() + (label.BackgroundColor == Color.Red ? " (red)" : "");
                 case Button button:
                     return "[" + button.Text + "]" + (button.IsEnabled ? "" : " (disabled)");
                 case Entry entry:
