@@ -4,6 +4,7 @@ using Phone;
 using Server;
 using System;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 
 namespace Tests.App
@@ -37,5 +38,12 @@ namespace Tests.App
         public string LogIn(string user, string password) => Do("type username " + user, "type password " + password, "tap Login");
 
         public void Dispose() => Task.Run(() => server.StopAsync()).Wait();
+
+        /// <summary>
+        /// The app's assembly is loaded before Forms (in any test) looks for what assemblies export, so
+        /// its dependencies (the credentials store) are found even when Part002's tests ran Forms.Init first.
+        /// </summary>
+        [ModuleInitializer]
+        internal static void LoadApp() => GC.KeepAlive(typeof(elvenex.App).Assembly);
     }
 }
