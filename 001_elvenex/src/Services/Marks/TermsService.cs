@@ -60,7 +60,7 @@ namespace elvenex.Services.Marks
                             {
                                 foreach (var item2 in item.Child)
                                 {
-                                    if (item2.IsPublished)
+                                    if ((bool)item2.IsPublished)
                                     {
                                         Term C = new Term()
                                         {
@@ -76,7 +76,7 @@ namespace elvenex.Services.Marks
                                     t.IsVisible = true;
                                 }
                             }
-                            if (item.IsPublished)
+                            if ((bool)item.IsPublished)
                             {
                                 terms.Add(t);
                             }
