@@ -64,10 +64,7 @@ namespace elvenex.ViewModels.Fees
             var payment = await studentFees.GetFees();
             if(payment != null)
             {
-                foreach (var fees in payment.studentFees)
-                {
-                    StudentFees.Add(fees); 
-                }
+                StudentFees = payment.studentFees;
                 if (StudentFees != null && StudentFees.Count > 0)
                 {
                     HasFee = true;
