@@ -123,8 +123,11 @@ namespace Phone
                         break;
                     }
                 case "tap":
-                    Tap(screen.Find(rest));
-                    break;
+                    {
+                        var nth = System.Text.RegularExpressions.Regex.Match(rest, "^(.+) #(\\d+)$");
+                        Tap(nth.Success ? screen.Find(nth.Groups[1].Value, int.Parse(nth.Groups[2].Value)) : screen.Find(rest));
+                        break;
+                    }
                 case "item":
                     screen.Rows.ElementAtOrDefault(int.Parse(rest) - 1)?.Tap();
                     break;
