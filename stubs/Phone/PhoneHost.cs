@@ -188,7 +188,7 @@ namespace Phone
                 var tap = (e as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
                 if (tap != null)
                 {
-                    typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tap, new object[] { e });
+                    typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(tap, new object[] { e });
                     return;
                 }
                 if (e is Cell cell && cell.Parent is ListView list)
@@ -204,7 +204,10 @@ namespace Phone
         {
             var app = Application.Current;
             var modals = app.MainPage.Navigation.ModalStack;
-            if (modals.Count > 0)
+            var menu = Chain(false).OfType<MasterDetailPage>().FirstOrDefault(m => m.IsPresented);
+            if (menu != null)
+                menu.IsPresented = false;
+            else if (modals.Count > 0)
             {
                 if (!modals.Last().SendBackButtonPressed())
                     app.MainPage.Navigation.PopModalAsync();
@@ -261,6 +264,8 @@ namespace Phone
                     page = navigation.CurrentPage;
                 else if (page is TabbedPage tabs)
                     page = tabs.CurrentPage;
+                else if (page is CarouselPage carousel)
+                    page = carousel.CurrentPage;
                 else
                     page = null;
             }

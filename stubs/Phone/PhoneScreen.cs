@@ -83,7 +83,7 @@ namespace Phone
         {
             if (element == null || element is VisualElement visual && !visual.IsVisible)
                 return;
-            var text = Describe(element);
+            var text = Describe(element) ?? Picture(element);
             elements.Add(element);
             texts.Add(Text(element));
             if (text != null)
@@ -121,9 +121,18 @@ namespace Phone
             if (cell is TextCell textCell)
                 cellLines.AddRange(new[] { textCell.Text, textCell.Detail }.Where(t => !string.IsNullOrEmpty(t)));
             else if (cell is ViewCell viewCell)
+            {
+                inRow++;
                 Walk(viewCell.View, 0, cellLines);
+                inRow--;
+            }
             return cellLines.Select(l => l.Trim()).ToList();
         }
+
+        int inRow;
+
+        /// <summary>A picture loaded from the web (a cover, a photo) outside list rows shows its address.</summary>
+        string Picture(Element element) => inRow == 0 && element is Image image && image.Source is UriImageSource uri ? "Image " + uri.Uri : null;
 
         internal static void TapRow(ListView list, Cell cell)
         {
@@ -180,7 +189,7 @@ namespace Phone
                 case Picker picker:
                     return "Picker" + Name(picker) + ": " + (picker.SelectedItem == null ? "(none)" : picker.ItemDisplayBinding == null ? picker.SelectedItem.ToString() : picker.Items[picker.SelectedIndex])
                         + " [" + string.Join("; ", picker.Items.Select((item, i) => i + ": " + item)) + "]";
-                case DatePicker date:
+                case DatePicker date when date.GetType().GetProperty("AppointmentsSource") == null:
                     return "Date" + Name(date) + ": " + date.Date.ToString("yyyy-MM-dd");
                 case WebView web:
                     return "Web: " + (web.Source is HtmlWebViewSource html ? PlainText(html.Html) : (web.Source as UrlWebViewSource)?.Url);

@@ -1,3 +1,4 @@
+using elvenex;
 using elvenex.Helpers;
 using Microsoft.AspNetCore.Builder;
 using Phone;
@@ -5,6 +6,7 @@ using Server;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Xamarin.Forms;
 
 namespace Tests.App
 {
@@ -19,6 +21,9 @@ namespace Tests.App
         {
             server = Task.Run(() => SchoolServer.Start(new[] { "--port", "0" })).Result;
             Static.BaseUrl = server.Urls.First() + "/";
+            // Forms registers the app's [assembly: Dependency] types when it starts with the app
+            // loaded; a part 002 test may have started it before, so they are registered here.
+            DependencyService.Register<ICredentialsService, CredentialsService>();
             Phone = PhoneHost.Start();
         }
 
