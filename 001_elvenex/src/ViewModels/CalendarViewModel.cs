@@ -102,6 +102,7 @@ namespace elvenex.ViewModels
             using (var dialog = UserDialogs.Instance.Loading(elvenex.AppResources.events_load, null, null, true, MaskType.Black))
             {
                 Events = await new CalendarServices().GetCalendarEventsAsync();
+                UpdateSelectedEvents(SelectedDate);
             }
         }
     }

@@ -131,7 +131,7 @@ namespace elvenex.Views
 			List<Notification> notLit = new List<Notification>();
 			if (Helpers.Static.notList != null)
 			{
-				pageNumber = Helpers.Static.notList.Count / itemsPerPage;
+				pageNumber = (Helpers.Static.notList.Count + itemsPerPage - 1) / itemsPerPage;
 				Label pageNumberLabel = new Label()
 				{
 					Text = page.ToString() + " of " + pageNumber.ToString(),
