@@ -234,7 +234,10 @@ namespace Phone
         {
             var app = Application.Current;
             var modals = app.MainPage.Navigation.ModalStack;
-            if (modals.Count > 0)
+            var menu = Chain(false).OfType<MasterDetailPage>().FirstOrDefault(m => m.IsPresented);
+            if (menu != null)
+                menu.IsPresented = false;
+            else if (modals.Count > 0)
             {
                 if (!modals.Last().SendBackButtonPressed())
                     app.MainPage.Navigation.PopModalAsync();
@@ -291,6 +294,8 @@ namespace Phone
                     page = navigation.CurrentPage;
                 else if (page is TabbedPage tabs)
                     page = tabs.CurrentPage;
+                else if (page is CarouselPage carousel)
+                    page = carousel.CurrentPage;
                 else
                     page = null;
             }

@@ -1,3 +1,4 @@
+using elvenex;
 using elvenex.Helpers;
 using Microsoft.AspNetCore.Builder;
 using Phone;
@@ -6,6 +7,7 @@ using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
+using Xamarin.Forms;
 
 namespace Tests.App
 {
@@ -20,6 +22,9 @@ namespace Tests.App
         {
             server = Task.Run(() => SchoolServer.Start(new[] { "--port", "0" })).Result;
             Static.BaseUrl = server.Urls.First() + "/";
+            // Forms registers the app's [assembly: Dependency] types when it starts with the app
+            // loaded; a part 002 test may have started it before, so they are registered here.
+            DependencyService.Register<ICredentialsService, CredentialsService>();
             Phone = PhoneHost.Start();
         }
 
