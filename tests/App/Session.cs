@@ -1,4 +1,3 @@
-using elvenex;
 using elvenex.Helpers;
 using Microsoft.AspNetCore.Builder;
 using Phone;
@@ -7,7 +6,6 @@ using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using Xamarin.Forms;
 
 namespace Tests.App
 {
@@ -22,9 +20,6 @@ namespace Tests.App
         {
             server = Task.Run(() => SchoolServer.Start(new[] { "--port", "0" })).Result;
             Static.BaseUrl = server.Urls.First() + "/";
-            // Forms registers the app's [assembly: Dependency] types when it starts with the app
-            // loaded; a part 002 test may have started it before, so they are registered here.
-            DependencyService.Register<ICredentialsService, CredentialsService>();
             Phone = PhoneHost.Start();
         }
 
