@@ -75,7 +75,7 @@ namespace Tests.App
                 session.Do("back", "back");
 
                 screen = session.Do("date calendar " + today.AddDays(4).ToString("yyyy-MM-dd"));
-                Assert.EndsWith("\n  1. Sports day", screen);
+                Assert.EndsWith("\n  1. Sports day | All day", screen);
 
                 screen = session.Do("date calendar " + today.AddDays(12).ToString("yyyy-MM-dd"));
                 Assert.Matches("events: [^\n]*\n[A-Z]+, [A-Z]+ \\d+$", screen);

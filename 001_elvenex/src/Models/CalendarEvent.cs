@@ -24,6 +24,7 @@ namespace elvenex.Models
         public DateTime StartDate { get; set; }
         public DateTime EndDate { get; set; }
         public bool IsAllDay { get; set; }
+        public string AllDayString => "All day";
         public string backgroundColor { get; set; }
         public Color Color
         {
