@@ -30,6 +30,11 @@ namespace Phone
         {
             PhonePlatform.Init();
             PhonePlatform.TakeMainThread();
+            // As a platform's Forms.Init does, register the app's [assembly: Dependency] services, also when
+            // Xamarin.Forms was set up (by the Android stand-in) before the app's assembly was loaded.
+            var register = typeof(DependencyService).GetMethods().First(m => m.Name == "Register" && m.GetGenericArguments().Length == 1 && m.GetParameters().Length == 0);
+            foreach (var dependency in typeof(App).Assembly.GetCustomAttributesData().Where(a => a.AttributeType == typeof(DependencyAttribute)))
+                register.MakeGenericMethod((Type)dependency.ConstructorArguments[0].Value).Invoke(null, null);
             if (current == null)
                 DiagnosticListener.AllListeners.Subscribe(new HttpWatcher());
             else
@@ -188,7 +193,7 @@ namespace Phone
                 var tap = (e as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
                 if (tap != null)
                 {
-                    typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tap, new object[] { e });
+                    tap.SendTapped((View)e);
                     return;
                 }
                 if (e is Cell cell && cell.Parent is ListView list)
