@@ -1,6 +1,7 @@
 // Stand-in for the phone's screen and touch input: it runs the app on the Phone platform services,
-// answers the alert, action-sheet and prompt messages that Xamarin.Forms pages send, shows pages
-// appearing and disappearing as a device does, and carries out the typed commands.
+// answers the alert, action-sheet and prompt messages that Xamarin.Forms pages send, opens a picker
+// that the app focuses as a dialog, shows pages appearing and disappearing as a device does, and
+// carries out the typed commands.
 using elvenex;
 using System;
 using System.Collections.Generic;
@@ -22,6 +23,7 @@ namespace Phone
         readonly List<object> dialogs = new List<object>();
         readonly HashSet<Page> busyPages = new HashSet<Page>();
         readonly HashSet<Page> appeared = new HashSet<Page>();
+        readonly HashSet<Picker> pickers = new HashSet<Picker>();
 
         /// <summary>What the app handed to the phone's share sheet, in order.</summary>
         public readonly List<string> Shared = new List<string>();
@@ -80,7 +82,7 @@ namespace Phone
                 dialogs.Add(dialog);
         }
 
-        /// <summary>The dialog on top, if one is open: AlertArguments, ActionSheetArguments or PromptArguments.</summary>
+        /// <summary>The dialog on top, if one is open: AlertArguments, ActionSheetArguments, PromptArguments or an open Picker.</summary>
         public object Dialog
         {
             get
@@ -115,6 +117,7 @@ namespace Phone
             var verb = parts[0];
             var rest = parts.Length > 1 ? parts[1].Trim() : "";
             var screen = new PhoneScreen(Chain(false));
+            WatchPickers(Chain(false).LastOrDefault());
             switch (verb)
             {
                 case "type":
@@ -181,6 +184,21 @@ namespace Phone
             }
         }
 
+        /// <summary>A picker opens as a dialog when the app focuses it, even a hidden one, as the platform's picker does.</summary>
+        void WatchPickers(Element element)
+        {
+            if (element == null)
+                return;
+            if (element is Picker picker && pickers.Add(picker))
+                picker.FocusChangeRequested += (sender, e) =>
+                {
+                    e.Result = true;
+                    Open(sender);
+                };
+            foreach (var child in ((IElementController)element).LogicalChildren)
+                WatchPickers(child);
+        }
+
         static void Tap(Element element)
         {
             if (element is Button button)
@@ -235,6 +253,10 @@ namespace Phone
                     break;
                 case PromptArguments prompt:
                     prompt.SetResult(text == prompt.Cancel ? null : text);
+                    break;
+                case Picker picker:
+                    if (text != "Cancel")
+                        picker.SelectedIndex = picker.Items.Contains(text) ? picker.Items.IndexOf(text) : throw new ArgumentException("the picker has no item " + text);
                     break;
             }
             lock (dialogs)

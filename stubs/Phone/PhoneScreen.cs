@@ -58,6 +58,9 @@ namespace Phone
                 case PromptArguments prompt:
                     text.Append("\n[prompt] " + Join(prompt.Title, prompt.Message) + Buttons(prompt.Accept, prompt.Cancel));
                     break;
+                case Picker picker:
+                    text.Append("\n[picker] " + picker.Title + Buttons(picker.Items.Concat(new[] { "Cancel" }).ToArray()));
+                    break;
             }
             return text.ToString();
         }
