@@ -203,8 +203,7 @@ namespace elvenex.ViewModels
             set
             {
                 _viewList = value;
-                if (PropertyChanged != null)
-                    PropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs("ViewList"));
+                OnPropertyChanged("ViewList");
             }
         }
         public bool HideList
@@ -216,8 +215,7 @@ namespace elvenex.ViewModels
             set
             {
                 _hideList = value;
-                if (PropertyChanged != null)
-                    PropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs("HideList"));
+                OnPropertyChanged("HideList");
             }
         }
 
@@ -230,8 +228,7 @@ namespace elvenex.ViewModels
             set
             {
                 _selectedClassName = value;
-                if (PropertyChanged != null)
-                    PropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs("SelectedClassName"));
+                OnPropertyChanged("SelectedClassName");
             }
         }
 
@@ -417,8 +414,5 @@ namespace elvenex.ViewModels
             {
             }
         }
-        #region PropertyChanged
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
-        #endregion
     }
 }
