@@ -3,6 +3,7 @@ extern alias AndroidStandIn;
 namespace Tests.Part002
 {
     using System.Collections.Generic;
+    using System.Collections.ObjectModel;
     using System.Linq;
     using AndroidStandIn::Android.Views;
     using AndroidStandIn::Xamarin.Forms.Platform.Android;
@@ -158,6 +159,38 @@ namespace Tests.Part002
             Assert.Null(removedView.Parent);
             Assert.Equal(new[] { "Expanding 1", "Expanded 1" }, events);
             this.AssertOpen(true, true);
+        }
+
+        [Fact]
+        public void NewItemsCollection_TakesTheShownItemsPlace_AndIsFollowed_WhileTheOldItemsNoLongerReachIt()
+        {
+            this.Show(2, ExpandMode.Multiple);
+            var oldItems = this.accordion.Items;
+            var old = oldItems[1];
+
+            this.accordion.Items = new ObservableCollection<AccordionItem>();
+            this.screen.Frame();
+            this.AssertNativeItemsFollow();
+
+            oldItems.RemoveAt(0);
+            old.IsExpanded = true;
+            this.accordion.Items.Add(Item("New"));
+            this.screen.Frame();
+            this.AssertNativeItemsFollow();
+        }
+
+        [Fact]
+        public void RendererGivenANewElement_ShowsItsItems_WhileTheOldItemsNoLongerReachIt()
+        {
+            this.Show(2, ExpandMode.Multiple);
+            var old = this.accordion.Items[1];
+
+            this.accordion = new FormsAccordion { ExpandMode = ExpandMode.Multiple, Items = { Item("New") } };
+            this.screen.Renderer.SetElement(this.accordion);
+            old.IsExpanded = true;
+            this.screen.Frame();
+
+            this.AssertNativeItemsFollow();
         }
 
         private static AccordionItem Item(string name)

@@ -26,6 +26,12 @@ namespace Syncfusion.XForms.Android.Accordion
         /// </summary>
         protected Xamarin.Forms.IVisual ActualVisual = Xamarin.Forms.VisualMarker.Default;
 
+        /// <summary>
+        /// The shared items collection whose changes are mirrored, kept so that it can be unhooked
+        /// when a new Items collection is assigned.
+        /// </summary>
+        private ObservableCollection<Syncfusion.XForms.Accordion.AccordionItem> items;
+
         #endregion
 
         #region Constructor
@@ -66,7 +72,11 @@ namespace Syncfusion.XForms.Android.Accordion
 
             if (e.OldElement != null && e.OldElement.Items != null)
             {
+                // The old element's items are unhooked with their collection, so their later
+                // changes no longer reach this renderer.
                 e.OldElement.Items.CollectionChanged -= AccordionItems_CollectionChanged;
+                foreach (var item in e.OldElement.Items)
+                    item.PropertyChanged -= AccordionItem_PropertyChanged;
             }
 
             if (e.NewElement != null)
@@ -85,6 +95,7 @@ namespace Syncfusion.XForms.Android.Accordion
                 // This must follow SetNativeControl, because the conversion returns an empty
                 // collection while Control is null.
                 accordion.Items = ConvertFormsToNativeAccordionItems(this.Element.Items);
+                this.items = e.NewElement.Items;
                 // Subscribing only after the initial conversion keeps the existing items from
                 // being mirrored twice.
                 e.NewElement.Items.CollectionChanged += AccordionItems_CollectionChanged;
@@ -252,9 +263,22 @@ namespace Syncfusion.XForms.Android.Accordion
         {
             if (propertyName == "Items")
             {
-                // Assigning a new Items collection rebuilds every native item and subscribes each
-                // shared item again.
+                // Assigning a new Items collection unhooks the previous collection and its items,
+                // rebuilds every native item, and subscribes the new collection and each of its
+                // items.
+                if (this.items != null)
+                {
+                    this.items.CollectionChanged -= AccordionItems_CollectionChanged;
+                    foreach (var item in this.items)
+                        item.PropertyChanged -= AccordionItem_PropertyChanged;
+                }
+
                 this.Control.Items = ConvertFormsToNativeAccordionItems(this.Element.Items);
+                this.items = this.Element.Items;
+                if (this.items != null)
+                {
+                    this.items.CollectionChanged += AccordionItems_CollectionChanged;
+                }
             }
             else if (propertyName == "ItemSpacing")
             {

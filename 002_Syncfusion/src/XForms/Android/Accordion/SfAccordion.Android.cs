@@ -906,8 +906,8 @@ namespace Syncfusion.XForms.Android.Accordion
                 newValue.CollectionChanged += this.AccordionItems_CollectionChanged;
             }
 
-            // Native children are rebuilt only for a non-empty new list.
-            if (newValue != null && newValue.Count > 0)
+            // Native children are rebuilt for any new list, so an empty one leaves no old item view.
+            if (newValue != null)
             {
                 this.itemContainer.RemoveAllViews();
                 this.AddItemsIntoItemContainer();
