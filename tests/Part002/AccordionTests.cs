@@ -193,6 +193,17 @@ namespace Tests.Part002
             this.AssertNativeItemsFollow();
         }
 
+        [Fact]
+        public void SingleMode_WithTheOpenItemRemoved_ATapOpensOnlyTheTappedItem()
+        {
+            this.Show(3, ExpandMode.Single);
+            this.accordion.Items.RemoveAt(0);
+
+            this.Tap(1);
+
+            this.AssertOpen(false, true);
+        }
+
         private static AccordionItem Item(string name)
         {
             return new AccordionItem { Header = new Label { Text = name }, Content = new Label { Text = name + " content" } };

@@ -416,10 +416,11 @@ namespace Syncfusion.XForms.Android.Accordion
                 case ExpandMode.Single:
                 case ExpandMode.SingleOrNone:
                     {
-                        if (expandedItems.Count == 0 && this.ExpandMode == ExpandMode.Single)
+                        if (expandedItems.Count == 0 && this.ExpandMode == ExpandMode.Single && isExpandModeChanged)
                         {
-                            // Single needs one open item, so the first item is opened when none
-                            // is. SingleOrNone allows none to be open.
+                            // On a mode change or first load, Single needs one open item, so the
+                            // first item is opened when none is. Outside them, the item that is
+                            // opening is that one. SingleOrNone allows none to be open.
                             this.UpdateIsExpandValueBasedOnIndex(0, true);
                         }
                         else if (expandedItems.Count > 1)
@@ -442,7 +443,7 @@ namespace Syncfusion.XForms.Android.Accordion
                     break;
                 case ExpandMode.Multiple:
                     {
-                        if (expandedItems.Count == 0)
+                        if (expandedItems.Count == 0 && isExpandModeChanged)
                         {
                             this.UpdateIsExpandValueBasedOnIndex(0, true);
                         }
