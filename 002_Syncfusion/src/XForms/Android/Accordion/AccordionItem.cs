@@ -229,6 +229,8 @@ namespace Syncfusion.XForms.Android.Accordion
             if (this.Accordion == null)
             {
                 this.AccordionItemView.IsExpanded = value;
+                this.isExpanded = value;
+                return;
             }
 
             if (this.Accordion.IsInInternalChange)

@@ -218,7 +218,7 @@ namespace Syncfusion.XForms.Android.Accordion
             }
             set
             {
-                if (actualVisual != default(IVisual))
+                if (value != default(IVisual))
                 {
                     actualVisual = value;
                 }
@@ -535,11 +535,15 @@ namespace Syncfusion.XForms.Android.Accordion
 
             if (item.AccordionItemView != null && item.AccordionItemView.HeaderView != null)
             {
-                // Only RightToLeft sets the native direction here. Other values leave
+                // RightToLeft and LeftToRight set the native direction here. MatchParent leaves
                 // LayoutDirection as it is.
                 if (this.FormsAccordion.FlowDirection == FlowDirection.RightToLeft)
                 {
                     item.AccordionItemView.LayoutDirection = global::Android.Views.LayoutDirection.Rtl;
+                }
+                else if (this.FormsAccordion.FlowDirection == FlowDirection.LeftToRight)
+                {
+                    item.AccordionItemView.LayoutDirection = global::Android.Views.LayoutDirection.Ltr;
                 }
 
                 item.AccordionItemView.HeaderView.InvalidateView();
@@ -987,12 +991,12 @@ namespace Syncfusion.XForms.Android.Accordion
                         {
                             this.itemContainer.RemoveChildrenInView(appItem.AccordionItemView);
                             appItem = e.NewItems[0] as AccordionItem;
+                            // The new item takes the slot index of the item it replaced, before its
+                            // padding and AutomationId are set from it.
+                            appItem.ItemIndex = e.NewStartingIndex;
                             this.UpdateAccordionProperties(appItem);
                             this.itemContainer.AddChildInView(appItem.AccordionItemView, e.NewStartingIndex);
                         }
-
-                        // The new item takes the slot index of the item it replaced.
-                        appItem.ItemIndex = e.NewStartingIndex;
                     }
 
                     break;
