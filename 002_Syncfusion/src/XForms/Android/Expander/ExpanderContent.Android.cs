@@ -109,7 +109,6 @@ namespace Syncfusion.XForms.Android.Expander
         {
             if (disposing)
             {
-                base.Dispose(disposing);
                 if (this.ContentView != null)
                 {
                     this.RemoveChildrenInView(this.ContentView);
@@ -121,6 +120,8 @@ namespace Syncfusion.XForms.Android.Expander
                     this.Expander = null;
                 }
             }
+
+            base.Dispose(disposing);
         }
 
         /// <summary>
@@ -158,6 +159,11 @@ namespace Syncfusion.XForms.Android.Expander
         /// <param name="bottom">The bottom position.</param>
         protected override void OnLayout(bool changed, int left, int top, int right, int bottom)
         {
+            if (this.ContentView == null)
+            {
+                return;
+            }
+
             int height = bottom - top < 0 ? top - bottom : bottom - top;
             CodeSharingHelper.UpdateTemplateLayout(this.ContentView, this.ConvertPixelsToDp(this.Width), this.ConvertPixelsToDp(height), 0.0f, 0.0f);
 

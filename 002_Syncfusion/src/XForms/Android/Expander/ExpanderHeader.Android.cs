@@ -351,7 +351,7 @@ namespace Syncfusion.XForms.Android.Expander
             {
                 this.IconView.SetMinimumWidth(iconHeightRequest);
                 this.IconView.SetMinimumHeight(request.Y);
-                this.IconView.Measure(iconHeightRequest, request.Y);
+                this.IconView.Measure(MeasureSpec.MakeMeasureSpec(iconHeightRequest, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec(request.Y, MeasureSpecMode.Exactly));
             }
 
             request = new global::Android.Graphics.Point(Math.Max(iconViewEmpty ? 0 : this.IconView.MeasuredWidth, request.X), request.Y);
@@ -383,13 +383,13 @@ namespace Syncfusion.XForms.Android.Expander
             var iconPosition = this.IconPosition;
             var leftWidth = this.ConvertDpToPixels(60) / 2;
 
+            if (this.IconView == null)
+            {
+                iconPosition = Syncfusion.XForms.Expander.IconPosition.None;
+            }
+
             if (context == (int)global::Android.Views.LayoutDirection.Rtl)
             {
-                if (this.IconView == null)
-                {
-                    iconPosition = Syncfusion.XForms.Expander.IconPosition.None;
-                }
-
                 if (iconPosition == Syncfusion.XForms.Expander.IconPosition.Left)
                 {
                     iconPosition = Syncfusion.XForms.Expander.IconPosition.Right;
@@ -429,7 +429,6 @@ namespace Syncfusion.XForms.Android.Expander
         {
             if (disposing)
             {
-                base.Dispose(disposing);
                 if (this.HeaderView != null)
                 {
                     this.RemoveChildrenInView(this.HeaderView);
@@ -454,6 +453,8 @@ namespace Syncfusion.XForms.Android.Expander
                     this.Expander = null;
                 }
             }
+
+            base.Dispose(disposing);
         }
     }
 }

@@ -222,7 +222,7 @@ namespace Syncfusion.XForms.Android.Expander
 
             set
             {
-                if (actualVisual != null)
+                if (value != null)
                 {
                     this.actualVisual = value;
                     OnActualVisualChanged(value);
@@ -363,7 +363,6 @@ namespace Syncfusion.XForms.Android.Expander
             {
                 isInDisposing = true;
 
-                base.Dispose(disposing);
                 if (this.HeaderView != null)
                 {
                     this.RemoveChildrenInView(this.HeaderView);
@@ -415,6 +414,8 @@ namespace Syncfusion.XForms.Android.Expander
                     this.FormsExpander = null;
                 }
             }
+
+            base.Dispose(disposing);
         }
 
         #endregion Protected Methods
