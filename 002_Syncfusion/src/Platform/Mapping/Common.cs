@@ -66,7 +66,7 @@ namespace Syncfusion.Platform.Mapping
                 SizeRequest sizeRequest = renderer.Element.Measure(width, height, MeasureFlags.IncludeMargins);
 
                 return new Android.Graphics.Point(
-                            (int)width == 0 ? (int)Math.Max(width, sizeRequest.Request.Width * density) : (int)width,
+                            (int)width == 0 ? (int)Math.Max(width, sizeRequest.Request.Width * density) : (int)(width * density),
                             (int)((sizeRequest.Request.Height) * density));
             }
 
