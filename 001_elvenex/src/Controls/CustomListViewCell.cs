@@ -6,8 +6,8 @@ using System.Text.RegularExpressions;
 namespace elvenex.Controls
 {
     /// <summary>
-    /// Cell for a Notification item. The framed layout is built only when the hidden id label holds
-    /// "Text"; in any other case no View is assigned here.
+    /// Cell for a Notification item. The framed layout is built when the bound item's MType, held by
+    /// the hidden id label, is "Text"; for any other type no View is assigned here.
     /// </summary>
     class CustomListViewCell : ViewCell
     {
@@ -42,57 +42,62 @@ namespace elvenex.Controls
                 };
                 //define our layout
 
-                if (id.Text == "Text")
+                // The layout depends on the bound notification, so it is built each time one is
+                // bound; the hidden labels are outside the view, so they are given it here.
+                BindingContextChanged += (sender, e) =>
                 {
-                    StackLayout stackLayoutHorizontalMessageText = new StackLayout()
+                    id.BindingContext = messageBody.BindingContext = BindingContext;
+                    if (id.Text == "Text")
                     {
-                        Orientation = StackOrientation.Vertical,
-                        Spacing = 20,
-                    };
+                        StackLayout stackLayoutHorizontalMessageText = new StackLayout()
+                        {
+                            Orientation = StackOrientation.Vertical,
+                            Spacing = 20,
+                        };
 
-                    var messageBodyLabel = new HyperLinkLabel()
-                    {
-                        Text = messageBody.Text,
-                        FontSize = 16,
-                        LineBreakMode = LineBreakMode.WordWrap,
-                        HorizontalOptions = LayoutOptions.FillAndExpand,
-                        TextColor = Color.Black
-                    };
-                    // A single Arabic-block character is enough to right-align the whole message,
-                    // so mixed Arabic and Latin text aligns to the end. A null message text makes
-                    // IsMatch throw.
-                    if (Regex.IsMatch(messageBody.Text, @"\p{IsArabic}"))
-                    {
+                        var messageBodyLabel = new HyperLinkLabel()
+                        {
+                            Text = messageBody.Text,
+                            FontSize = 16,
+                            LineBreakMode = LineBreakMode.WordWrap,
+                            HorizontalOptions = LayoutOptions.FillAndExpand,
+                            TextColor = Color.Black
+                        };
+                        // A single Arabic-block character is enough to right-align the whole message,
+                        // so mixed Arabic and Latin text aligns to the end. A message without text
+                        // aligns to the start.
+                        if (Regex.IsMatch(messageBody.Text ?? "", @"\p{IsArabic}"))
+                        {
 
-                        messageBodyLabel.HorizontalTextAlignment = TextAlignment.End;
+                            messageBodyLabel.HorizontalTextAlignment = TextAlignment.End;
+                        }
+                        else
+                        {
+                            messageBodyLabel.HorizontalTextAlignment = TextAlignment.Start;
+
+                        }
+                        stackLayoutHorizontalMessageText.Children.Add(nameLabel);
+                        stackLayoutHorizontalMessageText.Children.Add(messageBodyLabel);
+                        // The frame wraps the date and message so they are shown together as one
+                        // block.
+                        Frame frameMessageNotLink = new Frame
+                        {
+                            Content = stackLayoutHorizontalMessageText
+                        };
+                        View = frameMessageNotLink;
+                        View.BackgroundColor = Color.Gray;
                     }
-                    else
-                    {
-                        messageBodyLabel.HorizontalTextAlignment = TextAlignment.Start;
-
-                    }
-                    stackLayoutHorizontalMessageText.Children.Add(nameLabel);
-                    stackLayoutHorizontalMessageText.Children.Add(messageBodyLabel);
-                    // The frame wraps the date and message so they are shown together as one
-                    // block.
-                    Frame frameMessageNotLink = new Frame
-                    {
-                        Content = stackLayoutHorizontalMessageText
-                    };
-                    View = frameMessageNotLink;
-                    View.BackgroundColor = Color.Gray;
-                }
+                };
 
                 //let our bindings do the work
                 nameLabel.SetBinding(Label.TextProperty, (Notification i) => i.DateAdded);
                 // MType goes to the hidden id label, which is never displayed.
                 id.SetBinding(Label.TextProperty, (Notification i) => i.MType);
-                messageBody.SetBinding(Label.TextColorProperty, (Notification i) => i.MessageBody);
+                messageBody.SetBinding(Label.TextProperty, (Notification i) => i.MessageBody);
             }
             catch (System.Exception ex)
             {
-                // Any exception, including a null message reaching the regex, is logged with the
-                // file name and the constructor returns normally.
+                // Any exception is logged with the file name and the constructor returns normally.
                 Helpers.Static.RegisterError(ex, "CustomListViewCell.cs");
             }
         }
