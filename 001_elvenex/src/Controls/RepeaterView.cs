@@ -17,7 +17,8 @@ namespace elvenex.Controls
         public static readonly BindableProperty ItemTemplateProperty = BindableProperty.Create("ItemTemplate",
         typeof(DataTemplate),
         typeof(RepeaterView),
-        default(DataTemplate));
+        default(DataTemplate),
+        propertyChanged: (bindable, oldValue, newValue) => ItemsChanged(bindable, null, ((RepeaterView)bindable).ItemsSource));
 
         /// <summary>
         /// The items source property.
@@ -68,9 +69,8 @@ namespace elvenex.Controls
 
 
         /// <summary>
-        /// Runs only when ItemsSource itself is replaced. ICollection raises no change events, so
-        /// adding items to the same collection does not rebuild, and setting ItemTemplate later
-        /// does not rebuild either.
+        /// Runs when ItemsSource itself is replaced or ItemTemplate is set. ICollection raises no
+        /// change events, so adding items to the same collection does not rebuild.
         /// </summary>
         private static void ItemsChanged(BindableObject bindable, object oldValue, object newValue)
         {
@@ -78,12 +78,12 @@ namespace elvenex.Controls
             if (repeaterView == null)
                 return;
 
-            // The old children are cleared first, so a null or non-collection value leaves the
-            // view empty.
+            // The old children are cleared first, so a null or non-collection value, or no
+            // ItemTemplate yet, leaves the view empty.
             repeaterView.Children.Clear();
 
             var collection = newValue as ICollection;
-            if (collection == null)
+            if (collection == null || repeaterView.ItemTemplate == null)
                 return;
 
             foreach (var item in collection)
