@@ -262,7 +262,7 @@ namespace Plugin.RestClient
 				var response = await client.PostAsync(Static.BaseUrl + relativepath,content);
 				if(response.IsSuccessStatusCode)
 				{
-					return(short.Parse(await response.Content.ReadAsStringAsync()));
+					return(int.Parse(await response.Content.ReadAsStringAsync()));
 				}				
 				return 0;
 			}
@@ -298,7 +298,7 @@ namespace Plugin.RestClient
 				{
 					var result = await response.Content.ReadAsStringAsync();
 					if(result == "Success")
-					return(short.Parse(result));
+					return t;
 					else
 					return 0;
 				}				
