@@ -145,11 +145,10 @@ namespace elvenex.RestClient
                     if (string.IsNullOrEmpty(userId) == false)
                     {
 
-                        // short.Parse throws for non-numeric text or values outside -32768..32767.
-                        // That exception is raised inside the catch, so it propagates to the
-                        // caller.
-                        short UserID = short.Parse(userId);
-                        short SchoolID = short.Parse(schoolId);
+                        // TryParse leaves 0 for text that is not a number, so nothing thrown here
+                        // escapes the catch.
+                        int.TryParse(userId, out int UserID);
+                        int.TryParse(schoolId, out int SchoolID);
                         Static.RegisterLoginError(ex, "Login", "First Login in code  ", UserID, userType, "LoginResult", SchoolID);
                     }
                     else
@@ -301,8 +300,8 @@ namespace elvenex.RestClient
         }
 
         /// <summary>
-        /// Task.Yield hands an incomplete Task back to the caller first. The rest, including the
-        /// synchronous waits below, runs as a continuation on the captured context.
+        /// Task.Yield hands an incomplete Task back to the caller first. The rest runs as a
+        /// continuation on the captured context, which the awaited request leaves free.
         /// </summary>
         public async Task<LoginResult> LoginAsync(string userName, string password, string userId = null)
         {
@@ -347,8 +346,8 @@ namespace elvenex.RestClient
                 var content = new FormUrlEncodedContent(values);
 
 
-                var response = http.PostAsync(Static.LoginUrl, content).Result;
-                var responseContent = response.Content.ReadAsStringAsync().Result;
+                var response = await http.PostAsync(Static.LoginUrl, content);
+                var responseContent = await response.Content.ReadAsStringAsync();
 
                 if (response.IsSuccessStatusCode == true)
                 {
