@@ -46,7 +46,7 @@ namespace elvenex.Services
             try
             {
                 var isClient = new LoginRest();
-                result = isClient.Login(username, password, UserType, SchoolId, userId, true);
+                result = isClient.Login(username, password, UserType, SchoolId, userId, sendMobileDevice);
             }
             catch (Exception)
             {

@@ -32,7 +32,7 @@ namespace elvenex.Services.Fees
                {
                   if (item != null)
                   {
-                     fee = JsonConvert.DeserializeObject<Models.Fees.Fees>(item);
+                     fee = JsonConvert.DeserializeObject<Models.Fees.Fees>(item) ?? fee;
                      if (fee != null && fee.studentFees != null)
                      {
                         return fee;

@@ -50,7 +50,7 @@ namespace elvenex.Services.Marks
                                     Child.TermId = TermId;
                                     if (aChilde.StudentTermMark != null)
                                     {
-                                        string note = "";
+                                        string note = aChilde.Remark;
                                         float tot = 0;
                                         var StudentTermmark = aChilde.StudentTermMark;
                                         tot = GetMarkAndRemarkForCourse(TermId,StudentTermmark);
