@@ -1,3 +1,4 @@
+using elvenex.Helpers;
 using Phone;
 using System;
 using System.Globalization;
@@ -48,6 +49,22 @@ namespace Tests.App
                 session.Do("toolbar 1", "answer OK");
                 session.LogIn("adam", "adam123");
                 Assert.Contains("1. " + Day(0) + " | Reason Not Set", session.Do("tab Attendance"));
+            }
+        }
+
+        [Fact]
+        public void Staff_MarkingWhileOffline_ThenOnline_StoresTheAbsence()
+        {
+            using (var session = new Session())
+            {
+                session.LogIn("sara", "sara123");
+                session.Do("tab Attendance");
+                string server = Static.BaseUrl;
+                Static.BaseUrl = "http://127.0.0.1:9/";
+                session.Do("switch Switch_btn 1");
+                Static.BaseUrl = server;
+                session.Do("switch Switch_btn 1", Date(-1));
+                Assert.Contains("1. Adam Karim | Switch Switch_btn: on", session.Do(Date(0)));
             }
         }
 

@@ -73,16 +73,21 @@ namespace elvenex.Views
                             if (id != 0)
                               switchList.AttendItem.Id = id;
                             else
+                            {
+                                switchList.AttendItem = null;
                                 switchList.IsToggled = false;
+                            }
                         }
                         catch (Exception ex)
                         {
+                            switchList.AttendItem = null;
+                            switchList.IsToggled = false;
                             return;
                         }
                     }
 
                 }
-                else
+                else if (switchList.AttendItem != null)
                 {
                     var restClient = new RestClient<Attendance>();
                     try
