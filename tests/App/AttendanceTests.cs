@@ -69,6 +69,25 @@ namespace Tests.App
         }
 
         [Fact]
+        public void Staff_OnAPhoneWithAnotherCalendar_ListsTheDaysAbsences()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+            try
+            {
+                using (var session = new Session())
+                {
+                    session.LogIn("sara", "sara123");
+                    Assert.Contains("3. Tom Nasser | Switch Switch_btn: on", session.Do("tab Attendance"));
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void Staff_LockedClass_ShowsDisabledSwitches()
         {
             using (var session = new Session())

@@ -259,7 +259,7 @@ namespace elvenex.ViewModels
                         StudentService _Studentservice = new StudentService();
 
                         // The date is sent month first, then day, then four-digit year.
-                        var studentClassAttendance = await _Studentservice.GetStudentClassAttendanceAsync(value.Value.ToString("MM/dd/yyyy"), this.SelectedCustomeStaffClass.ClassId, this.SelectedCustomeStaffClass.GradeSection);
+                        var studentClassAttendance = await _Studentservice.GetStudentClassAttendanceAsync(value.Value.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture), this.SelectedCustomeStaffClass.ClassId, this.SelectedCustomeStaffClass.GradeSection);
 
                         this.StudentClassAttendance = studentClassAttendance;
 
