@@ -447,9 +447,10 @@ namespace elvenex.Views
                 }
 				busy = false;
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
-
+				Helpers.Static.RegisterError(ex, "InboxPage.xaml.cs", "loadData", "");
+				busy = false;
 			}
 			RadBusy.IsBusy = false;
 			try
