@@ -39,7 +39,7 @@ namespace elvenex.Models
             }
             set
             {
-                Color.FromHex(backgroundColor);
+                backgroundColor = value.ToHex();
             }
         }
         public Guid? OccuranceID { get; set; }

@@ -177,7 +177,7 @@ namespace elvenex.Views
                 }
                 else
                 {
-                    DisplayAlert("", AppResources.error_message, AppResources.ok);
+                    await DisplayAlert("", AppResources.error_message, AppResources.ok);
                     Application.Current.MainPage = new loginPage();
                 }
             }

@@ -61,6 +61,8 @@ namespace elvenex.Views
 
         public ImageCarouselPage(string imagePath, int v)
         {
+            InitializeComponent();
+            this.FlowDirection = Helpers.Static.GetFlowDirection();
             StackLayout stack = new StackLayout();
             CachedImage image = new CachedImage
             {

@@ -190,7 +190,7 @@ namespace elvenex.Views
                     });
                     innerLayout.Children.Add(image);
                 }
-                contentLayout.Children.Add(innerLayout);
+                contentLayout.Children.Add(iconLayout);
 
                 // Adds 2 units of empty space below the icon row.
                 contentLayout.Children.Add(new StackLayout() { Padding = new Thickness(0, 0, 0, 2) });

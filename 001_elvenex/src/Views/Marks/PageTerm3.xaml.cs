@@ -43,12 +43,16 @@ namespace elvenex.Views.Marks
                             {
                                 Device.OpenUri(new Uri(gr));
                             }
-                            catch (Exception e) { }
+                            catch (Exception e)
+                            {
+                                await DisplayAlert(AppResources.term_error, "", AppResources.ok);
+                            }
                         }
                         else
                         {
                             await DisplayAlert(AppResources.term_error, "", AppResources.ok);
-                            await Navigation.PopModalAsync();
+                            if (Navigation.ModalStack.Count > 0)
+                                await Navigation.PopModalAsync();
                             return;
                         }
 
