@@ -37,7 +37,7 @@ namespace elvenex.Models
             }
             set
             {
-                DueDate = DateTime.Now;
+                DueDate = value;
             }
         }
 
@@ -53,13 +53,13 @@ namespace elvenex.Models
             }
             set 
             {
-                DueDate = EndDate;
+                DueDate = value;
             }
         }
         public string Title
         {
             get { return AssignmentText; }
-            set { AssignmentText = Title; }
+            set { AssignmentText = value; }
         }
 
 

@@ -110,7 +110,7 @@ namespace elvenex.Models
 			}
 			set
 			{
-				DueDate = DateTime.Now;
+				DueDate = value;
 			}
 		}
 		[JsonIgnore]
@@ -126,7 +126,7 @@ namespace elvenex.Models
 			}
 			set
 			{
-				DueDate = EndDate;
+				DueDate = value;
 			}
 		}
 		[JsonIgnore]
@@ -145,7 +145,7 @@ namespace elvenex.Models
 					return "No Assignment";
 				}
 			}
-			set { AssignmentText = Title; }
+			set { AssignmentText = value; }
 		}
 		[JsonIgnore]
 		public Color Color
