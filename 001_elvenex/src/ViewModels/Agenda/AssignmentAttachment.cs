@@ -20,7 +20,7 @@ namespace elvenex.ViewModels.Agenda
     /// Loads the attachments of one agenda item for a teacher and drives the publish controls on an
     /// AssignmentList page.
     /// </summary>
-    public class AssignmentAttachment
+    public class AssignmentAttachment : INotifyPropertyChanged
     {
         ObservableCollection<AssignmentAttachments> assignmentAttachmentsCollection;
         public ObservableCollection<AssignmentAttachments> AssignmentAttachmentsCollection
@@ -88,6 +88,7 @@ namespace elvenex.ViewModels.Agenda
         {
             // Cleared before any check, so a zero id or a failed request leaves the list empty.
             AssignmentAttachmentsCollection.Clear();
+            OnPropertyChanged("IsEmpty");
 
             // A nonzero AddNewAssignment.AgendaNewId replaces the current id everywhere it is
             // held. It is then reset to 0 so it is applied only once.
@@ -132,10 +133,6 @@ namespace elvenex.ViewModels.Agenda
                         {
                             var AssignmentAttachments = JsonConvert.DeserializeObject<List<AssignmentAttachments>>(result.result.ToString());
 
-                            // Only a non-empty result raises IsEmpty here.
-                            if (AssignmentAttachments.Count() > 0)
-                                OnPropertyChanged("IsEmpty");
-
                             foreach (var item in AssignmentAttachments)
                             {
                                 // Edit and publish state come from the agenda, not from the server
@@ -144,6 +141,10 @@ namespace elvenex.ViewModels.Agenda
                                 item.IsPublished = TeacherAgenda.IsPublished;
                                 AssignmentAttachmentsCollection.Add(item);
                             }
+
+                            // Only a non-empty result raises IsEmpty here.
+                            if (AssignmentAttachments.Count() > 0)
+                                OnPropertyChanged("IsEmpty");
 
                             if (AssignmentAttachmentsCollection.Count() > 0)
                             {

@@ -17,7 +17,7 @@ namespace elvenex.ViewModels.Agenda
     /// <summary>
     /// Lists the logged-in student's own submitted answers for one agenda item.
     /// </summary>
-    public class AssignmentStudentAnswerViewModels
+    public class AssignmentStudentAnswerViewModels : INotifyPropertyChanged
     {
         
         ObservableCollection<AssignmentAttachments> assignmentAttachmentsCollection;
@@ -74,6 +74,7 @@ namespace elvenex.ViewModels.Agenda
         {
             // Cleared first, so any failure leaves an empty list.
             AssignmentAttachmentsCollection.Clear();
+            OnPropertyChanged("IsEmpty");
 
             try
             {
@@ -100,9 +101,6 @@ namespace elvenex.ViewModels.Agenda
                         {
                             var AssignmentAttachments = JsonConvert.DeserializeObject<List<AssignmentAttachments>>(result.result.ToString());
 
-                            if (AssignmentAttachments.Count() > 0)
-                                OnPropertyChanged("IsEmpty");
-
                             // Numbers are 1-based in server order, so three answers get 1, 2 and
                             // 3.
                             int i = 1;
@@ -114,6 +112,9 @@ namespace elvenex.ViewModels.Agenda
                                 assignmentAttachmentsCollection.Add(item);
                                 i++;
                             }
+
+                            if (AssignmentAttachments.Count() > 0)
+                                OnPropertyChanged("IsEmpty");
 
                             OnPropertyChanged("AssignmentAttachmentsCollection");
                         }

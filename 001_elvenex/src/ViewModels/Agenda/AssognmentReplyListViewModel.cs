@@ -17,7 +17,7 @@ namespace elvenex.ViewModels.Agenda
     /// <summary>
     /// Lists the replies students sent for one attachment of an agenda item.
     /// </summary>
-    public class AssognmentReplyListViewModel
+    public class AssognmentReplyListViewModel : INotifyPropertyChanged
     {
         ObservableCollection<AssignmentStudentsAnswersModel> assignmentReplyCollection;
         public ObservableCollection<AssignmentStudentsAnswersModel> AssignmentReplyCollection
@@ -81,6 +81,7 @@ namespace elvenex.ViewModels.Agenda
         {
             // Cleared first, so a failure leaves the list empty.
             AssignmentReplyCollection.Clear();
+            OnPropertyChanged("IsEmpty");
 
             try
             {
@@ -112,13 +113,13 @@ namespace elvenex.ViewModels.Agenda
                             // Only the data list of the paged result is kept.
                             var AssignmentReply = JsonConvert.DeserializeObject<PagedAssignmentsAnswers>(result.result.ToString()).data;
 
-                            if (AssignmentReply.Count() > 0)
-                                OnPropertyChanged("IsEmpty");
-
                             foreach (var item in AssignmentReply)
                             {
                                 assignmentReplyCollection.Add(item);
                             }
+
+                            if (AssignmentReply.Count() > 0)
+                                OnPropertyChanged("IsEmpty");
 
                             OnPropertyChanged("AssignmentReplyCollection");
 
