@@ -41,6 +41,16 @@ namespace Tests.App
                 screen = session.Do("tap Grade 6-(A)", "answer Grade 5-(A)", "date calendar2 " + Day(-1));
                 Assert.Contains("4. English | 09:50 10:35 | Sara Mansour | Web: Write a paragraph about your favourite book.", screen);
                 Assert.DoesNotContain("Solve exercises", screen);
+
+                // Today picked, then yesterday again before today's agenda has come: yesterday's shows.
+                var vm = (TeacherAgendaViewModel)AgendaStaffPage.Instance.BindingContext;
+                vm.SelectedDate = DateTime.Today;
+                vm.SelectedDate = DateTime.Today.AddDays(-1);
+                session.Phone.WaitIdle();
+                screen = session.Screen;
+                Assert.Contains("Date calendar2: " + Day(-1), screen);
+                Assert.Contains("Web: Write a paragraph about your favourite book.", screen);
+                Assert.DoesNotContain("Solve exercises", screen);
             }
         }
 

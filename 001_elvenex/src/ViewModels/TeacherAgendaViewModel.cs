@@ -278,14 +278,16 @@ namespace elvenex.ViewModels
                             // whatever the device culture is.
                             CultureInfo culture = new CultureInfo("en");
                             culture = new CultureInfo("en");
+                            var staffClass = SelectedCustomeStaffClass;
                             TeacherAgenda = await agendaService.GetAssignmentsAsync(value.Value.ToString("MM/dd/yyyy", culture), SelectedCustomeStaffClass.ClassId, SelectedCustomeStaffClass.GradeSection);
                             _selectedClassName = SelectedCustomeStaffClass.ClassName + "-(" + SelectedCustomeStaffClass.GradeSection + ")";
 
-                            // Only fill the list if it is still empty. Loads are started without
-                            // being awaited, so two can overlap; whichever finishes second finds
-                            // items already added and skips them instead of adding duplicates.
-                            if (SelectedTeacherAgenda == null || SelectedTeacherAgenda.Count() == 0)
+                            // Loads are started without being awaited, so two can overlap; only
+                            // the one for the class and date still selected fills the list, in
+                            // place of whatever an earlier load added.
+                            if (staffClass == SelectedCustomeStaffClass && value == selectedDate)
                             {
+                                SelectedTeacherAgenda.Clear();
                                 foreach (var sa in TeacherAgenda)
                                 {
                                     // HasAssignment is false for breaks and for items with neither
