@@ -93,7 +93,7 @@ namespace Server
             app.MapPost("/api/AssignmentStudentsAnswers/ReadUploadFile", async Task<IResult> (HttpContext c) => await ReadUpload(c));
             app.MapPost("/api/Agenda/ReadUploadFile", async Task<IResult> (HttpContext c) => await ReadUpload(c));
 
-            // A reply with a new file; the app names the JSON part "data[AssignmentStudentsAnswers" (no closing bracket).
+            // A reply with a new file; the app names the JSON part "data[AssignmentStudentsAnswers]".
             app.MapPost("/api/AssignmentStudentsAnswers/UpdateStudentAnswer", async Task<IResult> (HttpContext c) =>
             {
                 var form = await c.Request.ReadFormAsync();

@@ -102,13 +102,26 @@ namespace Tests.App
         }
 
         [Fact]
-        public void Reply_WithNeitherTextNorFile_ShowsTheMessageAndStays()
+        public void Reply_WithNeitherTextNorFile_OrWithAFileTheServerRefused_ShowsTheMessageAndStays()
         {
-            using (var session = Agenda())
+            var file = Path.Combine(Path.GetTempPath(), "issue5-big-" + Guid.NewGuid().ToString("N") + ".pdf");
+            using (var stream = File.Create(file))
+                stream.SetLength(31 * 1000 * 1000); // over the server's request size limit
+            try
             {
-                var screen = session.Do("tap View Full Assignments", "tap Add Reply", "tap Save");
-                Assert.Contains("[alert] Please  Add File or Comment :  [Ok]", screen);
-                Assert.Contains("Editor AssignmentTextEntry: (Student Comment)\n[Attach File ]\n[Save]", session.Do("answer Ok"));
+                using (var session = Agenda())
+                {
+                    var screen = session.Do("tap View Full Assignments", "tap Add Reply", "tap Save");
+                    Assert.Contains("[alert] Please  Add File or Comment :  [Ok]", screen);
+                    Assert.Contains("Editor AssignmentTextEntry: (Student Comment)\n[Attach File ]\n[Save]", session.Do("answer Ok"));
+
+                    session.Do("tap Attach File", "answer " + file, "answer Ok");
+                    Assert.Contains("[alert] Please  Add File or Comment :  [Ok]", session.Do("tap Save"));
+                }
+            }
+            finally
+            {
+                File.Delete(file);
             }
         }
     }

@@ -37,7 +37,7 @@ namespace elvenex.Views.Agenda
             InitializeComponent();
 
             this.BindingContext = new CommandDemoViewModel(this);
-            this.fromEdit = true;
+            this.fromEdit = fromEdit;
             this.teacherAgenda = teacherAgenda;
             value = AssignmentTextEntry.Height;
 
@@ -169,6 +169,7 @@ namespace elvenex.Views.Agenda
 
                     if (fileData != null)
                     {
+                        fileinfo = null;
                         try
                         {
                             MyStream = new StreamReader(fileData.GetStream());
@@ -244,6 +245,9 @@ namespace elvenex.Views.Agenda
 
                             await DisplayAlert(m, "", "Ok");
                         }
+                        // A file the server did not accept is not kept for saving.
+                        if (fileinfo == null)
+                            fileData = null;
                     }
                     else
                     {
@@ -283,24 +287,24 @@ namespace elvenex.Views.Agenda
                         };
                         streamContent.Headers.ContentType = new MediaTypeHeaderValue("application/octet-stream");
 
-                        multipartFormDataContent.Add(new StringContent("ID"), assignmentAttachmentsGlobal.AssignmentId.ToString());
-                        multipartFormDataContent.Add(new StringContent("AssignmentText"), assignmentAttachmentsGlobal.AssignmentText);
-                        multipartFormDataContent.Add(new StringContent("Staff_Grade_ID"), teacherAgenda.staff_grade_Id.ToString());
-                        multipartFormDataContent.Add(new StringContent("DueDate"), teacherAgenda.DueDate.Value.ToString("yyyy/MM/dd", _dateCulture));
-                        multipartFormDataContent.Add(new StringContent("IsPublished"), "false");
+                        multipartFormDataContent.Add(new StringContent(assignmentAttachmentsGlobal.AssignmentId.ToString()), "ID");
+                        multipartFormDataContent.Add(new StringContent(assignmentAttachmentsGlobal.AssignmentText), "AssignmentText");
+                        multipartFormDataContent.Add(new StringContent(teacherAgenda.staff_grade_Id.ToString()), "Staff_Grade_ID");
+                        multipartFormDataContent.Add(new StringContent(teacherAgenda.DueDate.Value.ToString("yyyy/MM/dd", _dateCulture)), "DueDate");
+                        multipartFormDataContent.Add(new StringContent("false"), "IsPublished");
 
-                        multipartFormDataContent.Add(new StringContent("ClassID"), teacherAgenda.StaffGradeID.ToString());
+                        multipartFormDataContent.Add(new StringContent(teacherAgenda.StaffGradeID.ToString()), "ClassID");
 
-                        multipartFormDataContent.Add(new StringContent("GradeSection"), teacherAgenda.grade_section);
+                        multipartFormDataContent.Add(new StringContent(teacherAgenda.grade_section), "GradeSection");
 
-                        multipartFormDataContent.Add(new StringContent("Prepare_Lesson"), null);
+                        multipartFormDataContent.Add(new StringContent("null"), "Prepare_Lesson");
                         var assignmentList = new List<AssignmentAttachments>();
                         assignmentAttachmentsGlobal.AssignmentText = AssignmentTextEntry.GetHtmlString();
                         assignmentAttachmentsGlobal.AllowStudentReplay = SwitchReply.IsOn;
                         assignmentList.Add(assignmentAttachmentsGlobal);
                         var assignmentOne = JsonConvert.SerializeObject(assignmentList, Formatting.Indented);
 
-                        multipartFormDataContent.Add(new StringContent("AssignmentAttachments"), assignmentOne);
+                        multipartFormDataContent.Add(new StringContent(assignmentOne), "AssignmentAttachments");
                         var client = new HttpClient();
                         var accessToken = Static.token;
                         client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
@@ -356,7 +360,7 @@ namespace elvenex.Views.Agenda
 
                             var multipartFormDataContent = new MultipartFormDataContent();
 
-                            var streamContent = new StreamContent(MyStream.BaseStream);
+                            var streamContent = new StreamContent(fileData.GetStream());
                             streamContent.Headers.ContentDisposition = new ContentDispositionHeaderValue("form-data")
                             {
                                 Name = "File",

@@ -120,6 +120,7 @@ namespace elvenex.Views.Agenda
                         await DisplayAlert("Could not upload the file, please try again", "", "Ok");
                         return;
                     }
+                    fileinfo = null;
                     try
                     {
                         MyStream = new StreamReader(fileData.GetStream());
@@ -189,6 +190,9 @@ namespace elvenex.Views.Agenda
                         }
                         await DisplayAlert(message, "", "Ok");
                     }
+                    // A file the server did not accept is not kept, so Save does not count it.
+                    if (fileinfo == null)
+                        fileData = null;
                 }
             }
             catch (Exception)
@@ -222,7 +226,7 @@ namespace elvenex.Views.Agenda
                             Static.Load = true;
                             MultipartFormDataContent formData;
                             formData = new MultipartFormDataContent();
-                            var content = new StreamContent(MyStream.BaseStream);
+                            var content = new StreamContent(fileData.GetStream());
 
                             AssignmentStudentsAnswersUnit.AssignmentText = text;
                             content.Headers.ContentDisposition = new ContentDispositionHeaderValue("form-data")
@@ -258,7 +262,7 @@ namespace elvenex.Views.Agenda
                             string JsonString = JsonConvert.SerializeObject(AssignmentStudentsAnswersUnit);
                             List<string> JsonString2 = new List<string>();
                             JsonString2.Add(JsonString);
-                            formData.Add(new StringContent(JsonString), "data[AssignmentStudentsAnswers");
+                            formData.Add(new StringContent(JsonString), "data[AssignmentStudentsAnswers]");
 
 
                             var _httpClient = new HttpClient();
