@@ -150,6 +150,14 @@ namespace Tests.App
                 session.Phone.WaitIdle();
                 session.Do("type AssignmentTextEntry <p>Bring a ruler and a pencil.</p>", "tap Save");
                 Assert.Contains("Web: Bring a ruler and a pencil.", session.Do("answer Ok"));
+
+                // With no day selected the entry cannot be saved, and the editor says so.
+                vm = (TeacherAgendaViewModel)AgendaStaffPage.Instance.BindingContext;
+                var maths = vm.SelectedTeacherAgenda.First(a => a.SubjectName == "Mathematics");
+                vm.SelectedDate = null;
+                vm.ViewAgenda.Execute(maths);
+                session.Phone.WaitIdle();
+                Assert.Contains("[alert] Sorry Can not add agenda , try again later", session.Do("tap Save"));
             }
         }
     }

@@ -96,8 +96,8 @@ namespace elvenex.Views
         public NewAgenda(Assignment ass, DateTime? selectedDate, TeacherAgenda TeacherAgenda)
         {
             InitializeComponent();
-            PublishBtn.IsVisible = TeacherAgenda.CanPublish;
-            if (TeacherAgenda.CanPublish)
+            PublishBtn.IsVisible = TeacherAgenda != null && TeacherAgenda.CanPublish;
+            if (TeacherAgenda != null && TeacherAgenda.CanPublish)
             {
                 if (TeacherAgenda.IsPublished == true)
                 {
@@ -275,10 +275,9 @@ namespace elvenex.Views
 
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
-               
+                await DisplayAlert("Sorry Can not add agenda , try again later", ex.Message, "Ok");
             }
 
 
