@@ -39,6 +39,7 @@ namespace elvenex.ViewModels
                 {
                     selectedDate = value;
                     this.OnPropertyChanged("SelectedDate");                    
+                    this.OnPropertyChanged("DayLabel");
                     UpdateSelectedAssignment(value);
                 }
             }
@@ -94,7 +95,10 @@ namespace elvenex.ViewModels
                     this.Assignments = await new AssignmentService().GetAssignmentsAsync(value);
                 }
 
-                // Loads overlap (the constructor and InitializeDataAsync both load): keep only this one's rows.
+                // Loads overlap (the constructor and InitializeDataAsync both load, and a date may be
+                // picked before the last load returns): keep only the rows of the date picked last.
+                if (LastSelectedDate != value.Value.Date)
+                    return;
                 this.SelectedAssignment.Clear();
 
                 if (this.Assignments != null)
@@ -138,8 +142,6 @@ namespace elvenex.ViewModels
                                 this.SelectedAssignment.Add(x);
                             }
                         }
-
-                        this.OnPropertyChanged("DayLabel");
                     }
                 }
                 
