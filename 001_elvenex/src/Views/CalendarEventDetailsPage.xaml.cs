@@ -188,6 +188,7 @@ namespace elvenex.Views
                 {
                     labelText.HorizontalTextAlignment = TextAlignment.Start;
                 }
+                stackTextlayout.Children.Add(date);
                 stackTextlayout.Children.Add(labelText);
                 var frame = new Frame
                 {
@@ -260,9 +261,13 @@ namespace elvenex.Views
                 stackmainTextlayout.Children.Add(stackTextlayout);
                 var frame = new Frame
                 {
-                    Content = grid
+                    Content = stackmainTextlayout
                 };
                 stackmainlayout.Children.Add(frame);
+            }
+            if (Title != null)
+            {
+                this.Title = Title;
             }
             SV.Content = stackmainlayout;
 
