@@ -80,8 +80,6 @@ namespace elvenex.Views
                         }
                         catch (Exception ex)
                         {
-                            switchList.AttendItem = null;
-                            switchList.IsToggled = false;
                             return;
                         }
                     }
