@@ -53,8 +53,7 @@ namespace Syncfusion.Platform.Mapping
 
             if (renderer != null && renderer.Element != null)
             {
-                float density = 1;
-                density = Resources.System.DisplayMetrics.Density;
+                float density = Resources.System.DisplayMetrics.Density;
                 height = (double.IsPositiveInfinity(height) || height <= 0)
                              ? double.PositiveInfinity
                              : height / density;
@@ -319,8 +318,7 @@ namespace Syncfusion.Platform.Mapping
 
         internal static Android.Graphics.Color GetNativePlatformColor(this Xamarin.Forms.Color color)
         {
-            var nativeColor = color.ToAndroid();
-            return nativeColor;
+            return color.ToAndroid();
         }
     }
 }

@@ -19,10 +19,10 @@ namespace Syncfusion.XForms.Android.Accordion
             var nativeView = nativeAccordion as SfAccordion;
             if (nativeView != null)
             {
-                var nativeItemsCollection = nativeView.FormsAccordion.Items;
-                if (nativeItemsCollection != null && nativeItemsCollection.Count >= 0)
+                var formsItems = nativeView.FormsAccordion.Items;
+                if (formsItems != null && formsItems.Count >= 0)
                 {
-                    var index = nativeItemsCollection.IndexOf(item);
+                    var index = formsItems.IndexOf(item);
                     // An item not in this accordion gives -1, and nothing scrolls.
                     if (index >= 0)
                     {

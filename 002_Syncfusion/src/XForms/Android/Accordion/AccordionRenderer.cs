@@ -181,7 +181,7 @@ namespace Syncfusion.XForms.Android.Accordion
                     foreach (Syncfusion.XForms.Accordion.AccordionItem item in e.OldItems)
                     {
                         item.PropertyChanged -= AccordionItem_PropertyChanged;
-                        ((Xamarin.Forms.Element)item).Parent = null;
+                        item.Parent = null;
                     }
 
                     break;
@@ -200,15 +200,15 @@ namespace Syncfusion.XForms.Android.Accordion
                         }
                     }
 
-                    var formsReplacedItem = e.NewItems[0] as Syncfusion.XForms.Accordion.AccordionItem;
+                    var formsReplacingItem = e.NewItems[0] as Syncfusion.XForms.Accordion.AccordionItem;
                     
-                    if (formsReplacedItem != null)
+                    if (formsReplacingItem != null)
                     {
                         AccordionItem nativeItem = new AccordionItem(this.Control);
-                        nativeItem.FormsAccordionItem = formsReplacedItem;
-                        UpdateNativeAccordionItemProperties(nativeItem, formsReplacedItem);
+                        nativeItem.FormsAccordionItem = formsReplacingItem;
+                        UpdateNativeAccordionItemProperties(nativeItem, formsReplacingItem);
                         this.Control.Items.Insert(e.NewStartingIndex, nativeItem);
-                        formsReplacedItem.PropertyChanged += AccordionItem_PropertyChanged;
+                        formsReplacingItem.PropertyChanged += AccordionItem_PropertyChanged;
                     }
 
                     break;

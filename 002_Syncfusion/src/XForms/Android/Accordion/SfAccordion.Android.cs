@@ -218,7 +218,7 @@ namespace Syncfusion.XForms.Android.Accordion
             }
             set
             {
-                if (value != default(IVisual))
+                if (value != null)
                 {
                     actualVisual = value;
                 }

@@ -140,8 +140,8 @@ namespace Syncfusion.XForms.Android.Expander
 
                 double templateHeight = this.Expander.FormsExpander != null && height > 0 ? height : double.PositiveInfinity;
                 int availableWidth = width > 0 ? width : this.Resources.DisplayMetrics.WidthPixels;
-                var view = CodeSharingHelper.MeasureTemplateView(this.ContentView, availableWidth, templateHeight);
-                this.SetMeasuredDimension(view.X, view.Y);
+                var size = CodeSharingHelper.MeasureTemplateView(this.ContentView, availableWidth, templateHeight);
+                this.SetMeasuredDimension(size.X, size.Y);
             }
             else
             {

@@ -171,7 +171,7 @@ namespace Syncfusion.XForms.Android.Expander
 
 			bool moved = diffX > 10 || diffY > 10;
 
-			if (!(e.Action == MotionEventActions.Move) || moved)
+			if (e.Action != MotionEventActions.Move || moved)
 			{
 				this.gestureDetector.OnTouchEvent(e);
 			}
@@ -237,9 +237,7 @@ namespace Syncfusion.XForms.Android.Expander
 		[SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic")]
 		private View CreateIndicatorView()
         {
-            Typeface typeface = Typeface.Default;
-            var customFont = global::Android.App.Application.Context.Assets;
-            typeface = Typeface.CreateFromAsset(customFont, "ExpanderFontIcons.ttf");
+            Typeface typeface = Typeface.CreateFromAsset(global::Android.App.Application.Context.Assets, "ExpanderFontIcons.ttf");
             this.IconView = new TextView(this.Context) { TextAlignment = TextAlignment.Center, Gravity = GravityFlags.Center, Typeface = typeface, Text = "\uE700", TextSize = 12 };
             this.IconView.SetTextColor(this.Expander.IconColor);
             return this.IconView;
@@ -334,7 +332,7 @@ namespace Syncfusion.XForms.Android.Expander
             int height = MeasureSpec.GetSize(heightMeasureSpec);
 
             bool iconViewEmpty = this.IconPosition == Syncfusion.XForms.Expander.IconPosition.None || this.IconView == null;
-            int iconHeightRequest = iconViewEmpty ? 0 : this.ConvertDpToPixels(60) / 2;
+            int iconWidth = iconViewEmpty ? 0 : this.ConvertDpToPixels(60) / 2;
 
             base.OnMeasure(widthMeasureSpec, heightMeasureSpec);
             if (this.HeaderView == null)
@@ -345,13 +343,13 @@ namespace Syncfusion.XForms.Android.Expander
 
             double templateHeight = this.Expander.FormsExpander != null && height > 0 ? height : double.PositiveInfinity;
             int availableWidth = width > 0 ? width : this.Resources.DisplayMetrics.WidthPixels;
-            var request = CodeSharingHelper.MeasureTemplateView(this.HeaderView, availableWidth - iconHeightRequest, templateHeight);
+            var request = CodeSharingHelper.MeasureTemplateView(this.HeaderView, availableWidth - iconWidth, templateHeight);
 
             if (!iconViewEmpty)
             {
-                this.IconView.SetMinimumWidth(iconHeightRequest);
+                this.IconView.SetMinimumWidth(iconWidth);
                 this.IconView.SetMinimumHeight(request.Y);
-                this.IconView.Measure(MeasureSpec.MakeMeasureSpec(iconHeightRequest, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec(request.Y, MeasureSpecMode.Exactly));
+                this.IconView.Measure(MeasureSpec.MakeMeasureSpec(iconWidth, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec(request.Y, MeasureSpecMode.Exactly));
             }
 
             request = new global::Android.Graphics.Point(Math.Max(iconViewEmpty ? 0 : this.IconView.MeasuredWidth, request.X), request.Y);
@@ -377,18 +375,18 @@ namespace Syncfusion.XForms.Android.Expander
             
             this.iconViewPadding = this.Expander.ActualVisual == Xamarin.Forms.VisualMarker.Material ? 20 : 14;
 
-			var context = this.LayoutDirection != global::Android.Views.LayoutDirection.Rtl && this.Context.Resources.Configuration.LayoutDirection != global::Android.Views.LayoutDirection.Rtl ? (int)global::Android.Views.LayoutDirection.Ltr : (int)global::Android.Views.LayoutDirection.Rtl;
+			var layoutDirection = this.LayoutDirection != global::Android.Views.LayoutDirection.Rtl && this.Context.Resources.Configuration.LayoutDirection != global::Android.Views.LayoutDirection.Rtl ? (int)global::Android.Views.LayoutDirection.Ltr : (int)global::Android.Views.LayoutDirection.Rtl;
 
             int height = bottom - top < 0 ? top - bottom : bottom - top;
             var iconPosition = this.IconPosition;
-            var leftWidth = this.ConvertDpToPixels(60) / 2;
+            var iconWidth = this.ConvertDpToPixels(60) / 2;
 
             if (this.IconView == null)
             {
                 iconPosition = Syncfusion.XForms.Expander.IconPosition.None;
             }
 
-            if (context == (int)global::Android.Views.LayoutDirection.Rtl)
+            if (layoutDirection == (int)global::Android.Views.LayoutDirection.Rtl)
             {
                 if (iconPosition == Syncfusion.XForms.Expander.IconPosition.Left)
                 {
@@ -402,13 +400,13 @@ namespace Syncfusion.XForms.Android.Expander
 
             if (iconPosition == Syncfusion.XForms.Expander.IconPosition.Left)
             {
-                this.IconView.Layout(this.iconViewPadding, 0, leftWidth + this.iconViewPadding, height);
+                this.IconView.Layout(this.iconViewPadding, 0, iconWidth + this.iconViewPadding, height);
                 CodeSharingHelper.UpdateTemplateLayout(this.HeaderView, this.ConvertPixelsToDp(this.Width - (this.IconView.Width + (2 * this.iconViewPadding))), this.ConvertPixelsToDp(height), 0.0f, 0.0f);
                 this.HeaderView.Layout(this.IconView.Width + (2 * this.iconViewPadding), 0, this.Width, height);
             }
             else if (iconPosition == Syncfusion.XForms.Expander.IconPosition.Right)
             {
-                var headerRight = this.Width - leftWidth;
+                var headerRight = this.Width - iconWidth;
                 this.IconView.Layout(headerRight - this.iconViewPadding, 0, this.Width - this.iconViewPadding, height);
                 var headerWidth = headerRight - (2 * this.iconViewPadding);
                 CodeSharingHelper.UpdateTemplateLayout(this.HeaderView, this.ConvertPixelsToDp(headerWidth), this.ConvertPixelsToDp(height));

@@ -306,7 +306,7 @@ namespace Syncfusion.XForms.Android.Expander
             if (this.FormsExpander != null)
             {
                 if (this.FormsExpander.Content != null && !IsExpanded)
-                    ((Xamarin.Forms.VisualElement)this.FormsExpander.Content).IsVisible = false;
+                    this.FormsExpander.Content.IsVisible = false;
 
                 this.FormsExpander.InvalidateFormsView();
             }
@@ -469,19 +469,19 @@ namespace Syncfusion.XForms.Android.Expander
                     HeaderView.Layout(0, 0, expectedWidth, headerMeasuredHeight);
                     if (Content != null)
                     {
-                        var top1 = IsExpanded ? headerMeasuredHeight : 0;
-                        var bottom1 = IsExpanded ? headerMeasuredHeight + Content.Bottom : 0;
-                        bottom1 = IsExpanded && this.Height >= bottom1 ? this.Height : bottom1;
-                        ContentView.Layout(0, top1, expectedWidth, bottom1);
+                        var contentViewTop = IsExpanded ? headerMeasuredHeight : 0;
+                        var contentViewBottom = IsExpanded ? headerMeasuredHeight + Content.Bottom : 0;
+                        contentViewBottom = IsExpanded && this.Height >= contentViewBottom ? this.Height : contentViewBottom;
+                        ContentView.Layout(0, contentViewTop, expectedWidth, contentViewBottom);
                     }
                 }
                 else if (ExpandDirection == ExpandDirection.Up)
                 {
                     if (Content != null && !isAnimationInProgress)
                     {
-                        var bottom1 = IsExpanded ? headerMeasuredHeight + Content.Bottom : 0;
-                        bottom1 = IsExpanded && this.Height >= bottom1 ? this.Height - headerMeasuredHeight : bottom1;
-                        ContentView.Layout(0, 0, expectedWidth, bottom1);
+                        var contentViewBottom = IsExpanded ? headerMeasuredHeight + Content.Bottom : 0;
+                        contentViewBottom = IsExpanded && this.Height >= contentViewBottom ? this.Height - headerMeasuredHeight : contentViewBottom;
+                        ContentView.Layout(0, 0, expectedWidth, contentViewBottom);
                     }
                     var contentBottom = Content != null ? Content.Bottom : 0;
                     HeaderView.Layout(0, contentBottom, expectedWidth, headerMeasuredHeight + contentBottom);
@@ -527,7 +527,7 @@ namespace Syncfusion.XForms.Android.Expander
                 return;
             int height = 0;
             widthMeasureSpec = MeasureSpec.GetSize(widthMeasureSpec);
-            if (!(isAnimationInProgress))
+            if (!isAnimationInProgress)
             {
                 if ((this.Width != HeaderView.Width) || Width != ContentView.Width)
                 {
@@ -549,13 +549,13 @@ namespace Syncfusion.XForms.Android.Expander
                 //ApplyAnimation() - While animating content view layout and measuring contentview is skipping.
                 //If we measuring content view while animation is in progress, It ends with an exception "There is no condof change in the Child ContentRange"
                 //on content view layout method, Because we are applied animation to the layout method of content view.
-                var contentMeasuredHeight6 = 0;
+                var contentMeasuredHeight = 0;
                 if (this.isAnimationInProgress)
-                    contentMeasuredHeight6 = Content != null && Content.Height > 0 ? Content.Height : ContentView.Bottom;
+                    contentMeasuredHeight = Content != null && Content.Height > 0 ? Content.Height : ContentView.Bottom;
                 else
-                    contentMeasuredHeight6 = ContentView != null ? ContentView.MeasuredHeight : ContentView.Bottom;
+                    contentMeasuredHeight = ContentView != null ? ContentView.MeasuredHeight : ContentView.Bottom;
 
-                height = contentMeasuredHeight6 + HeaderView.MeasuredHeight;
+                height = contentMeasuredHeight + HeaderView.MeasuredHeight;
             }
 
             SetMeasuredDimension(widthMeasureSpec, (height) + this.PaddingBottom);
@@ -606,7 +606,7 @@ namespace Syncfusion.XForms.Android.Expander
             this.SetBackgroundColor(Color.Transparent);
             this.SetClipChildren(true);
             this.SetClipToPadding(false);
-            this.LayoutParameters = new FrameLayout.LayoutParams(-2, -2);
+            this.LayoutParameters = new FrameLayout.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
         }
 
         [SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors", Justification = "Verified")]
@@ -654,7 +654,7 @@ namespace Syncfusion.XForms.Android.Expander
             isAnimationInProgress = true;
             fadeAnimator = IsExpanded ? ValueAnimator.OfFloat(0f, 1f) : ValueAnimator.OfFloat(1f, 0f);
 
-            animator = this.animator = IsExpanded ? ValueAnimator.OfFloat(top + 1, bottom) : ValueAnimator.OfFloat(top + Content.Height, top);
+            this.animator = IsExpanded ? ValueAnimator.OfFloat(top + 1, bottom) : ValueAnimator.OfFloat(top + Content.Height, top);
             animator.SetDuration((long)animationDuration);
             this.animator.Update += this.Animator_Update;
             this.animator.AnimationEnd += Animator_AnimationEnd;
