@@ -7,7 +7,7 @@ namespace elvenex.Controls
 {
     /// <summary>
     /// Cell for a Notification item. The framed layout is built when the bound item's MType, held by
-    /// the hidden id label, is "Text"; for any other type no View is assigned here.
+    /// the hidden message type label, is "Text"; for any other type no View is assigned here.
     /// </summary>
     class CustomListViewCell : ViewCell
     {
@@ -16,13 +16,13 @@ namespace elvenex.Controls
             //instantiate each of our views
             try
             {
-                var nameLabel = new Label
+                var dateLabel = new Label
                 {
                     FontAttributes = FontAttributes.Bold,
                     TextColor = Color.Black,
                     FontSize = 16
                 };
-                var id = new Label
+                var messageTypeLabel = new Label
                 {
                     FontAttributes = FontAttributes.Bold,
                     TextColor = Color.Red,
@@ -46,10 +46,10 @@ namespace elvenex.Controls
                 // bound; the hidden labels are outside the view, so they are given it here.
                 BindingContextChanged += (sender, e) =>
                 {
-                    id.BindingContext = messageBody.BindingContext = BindingContext;
-                    if (id.Text == "Text")
+                    messageTypeLabel.BindingContext = messageBody.BindingContext = BindingContext;
+                    if (messageTypeLabel.Text == "Text")
                     {
-                        StackLayout stackLayoutHorizontalMessageText = new StackLayout()
+                        StackLayout messageStack = new StackLayout()
                         {
                             Orientation = StackOrientation.Vertical,
                             Spacing = 20,
@@ -76,13 +76,13 @@ namespace elvenex.Controls
                             messageBodyLabel.HorizontalTextAlignment = TextAlignment.Start;
 
                         }
-                        stackLayoutHorizontalMessageText.Children.Add(nameLabel);
-                        stackLayoutHorizontalMessageText.Children.Add(messageBodyLabel);
+                        messageStack.Children.Add(dateLabel);
+                        messageStack.Children.Add(messageBodyLabel);
                         // The frame wraps the date and message so they are shown together as one
                         // block.
                         Frame frameMessageNotLink = new Frame
                         {
-                            Content = stackLayoutHorizontalMessageText
+                            Content = messageStack
                         };
                         View = frameMessageNotLink;
                         View.BackgroundColor = Color.Gray;
@@ -90,9 +90,9 @@ namespace elvenex.Controls
                 };
 
                 //let our bindings do the work
-                nameLabel.SetBinding(Label.TextProperty, (Notification i) => i.DateAdded);
-                // MType goes to the hidden id label, which is never displayed.
-                id.SetBinding(Label.TextProperty, (Notification i) => i.MType);
+                dateLabel.SetBinding(Label.TextProperty, (Notification i) => i.DateAdded);
+                // MType goes to the hidden message type label, which is never displayed.
+                messageTypeLabel.SetBinding(Label.TextProperty, (Notification i) => i.MType);
                 messageBody.SetBinding(Label.TextProperty, (Notification i) => i.MessageBody);
             }
             catch (System.Exception ex)

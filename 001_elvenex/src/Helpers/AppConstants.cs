@@ -8,8 +8,7 @@ namespace elvenex.Helpers
         {
             // The top inset is 20 on iOS and 0 elsewhere. The sides get 5 and the bottom 0.
             var value = Device.RuntimePlatform == Device.iOS ? 20D : 0D;
-            var thickness = new Thickness(5, value, 5, 0);
-            return thickness;
+            return new Thickness(5, value, 5, 0);
         }
 
         /// <summary>

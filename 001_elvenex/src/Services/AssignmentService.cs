@@ -18,8 +18,8 @@ namespace elvenex.Services
                 date = DateTime.Now;
             }
             var cultureInfo = new CultureInfo("en");
-            var tomorrow = ((DateTime)date).ToString("MM/dd/yyyy", cultureInfo);
-            String URL = "api/Agenda/ClassAgendaRange?ClassId=-1&&ClassSection=-1&&FilterDate=" + date.Value.ToString("MM/dd/yyyy", cultureInfo) + "&&FilterDateTo="+ tomorrow + "&&StudentID=" + Static.UserId;
+            var filterDateTo = ((DateTime)date).ToString("MM/dd/yyyy", cultureInfo);
+            String URL = "api/Agenda/ClassAgendaRange?ClassId=-1&&ClassSection=-1&&FilterDate=" + date.Value.ToString("MM/dd/yyyy", cultureInfo) + "&&FilterDateTo="+ filterDateTo + "&&StudentID=" + Static.UserId;
 
             int parentId = 0;
 
@@ -38,16 +38,16 @@ namespace elvenex.Services
 
             if (parentId != 0)
             {
-                URL = "api/Agenda/ClassAgendaRange?ClassId=-1&&ClassSection=-1&&FilterDate=" + date.Value.ToString("MM/dd/yyyy", cultureInfo) + "&&FilterDateTo=" + tomorrow + "&&StudentID=" + Static.UserId+ "&&ParentId="+parentId;
+                URL = "api/Agenda/ClassAgendaRange?ClassId=-1&&ClassSection=-1&&FilterDate=" + date.Value.ToString("MM/dd/yyyy", cultureInfo) + "&&FilterDateTo=" + filterDateTo + "&&StudentID=" + Static.UserId+ "&&ParentId="+parentId;
             }
 
             var studentAss = new ObservableCollection<Assignment>();
             var api = new Plugin.RestClient.RestClient<AssignmentContainer>();
-            var AssignmentContainer = await api.GetObservableAsync(URL);
+            var containers = await api.GetObservableAsync(URL);
 
             try
             {
-                foreach (var item in AssignmentContainer)
+                foreach (var item in containers)
                 {
 
                     foreach (var assig in item.Data)

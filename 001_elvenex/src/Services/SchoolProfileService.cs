@@ -19,9 +19,8 @@ namespace elvenex.Services
         {
             try
             {
-                var isClient = new RestClient.SchoolProfileRest();
-                var resu = await isClient.GetSchoolProfile("api/School/Profile");
-                return resu;
+                var profileRest = new RestClient.SchoolProfileRest();
+                return await profileRest.GetSchoolProfile("api/School/Profile");
             }
             catch (Exception EX)
             {

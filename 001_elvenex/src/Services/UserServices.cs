@@ -45,8 +45,8 @@ namespace elvenex.Services
             var result = LoginResult.Connection_Error;
             try
             {
-                var isClient = new LoginRest();
-                result = isClient.Login(username, password, UserType, SchoolId, userId, sendMobileDevice);
+                var loginRest = new LoginRest();
+                result = loginRest.Login(username, password, UserType, SchoolId, userId, sendMobileDevice);
             }
             catch (Exception)
             {

@@ -275,12 +275,12 @@ namespace Plugin.RestClient
 		}
 
 
-		public async Task<int> PostAsyncAttandenceDelete(int t , string relativepath)
+		public async Task<int> PostAsyncAttandenceDelete(int id , string relativepath)
 		{
 			try
 			{
 				HttpClient client = new HttpClient();
-				var json = JsonConvert.SerializeObject(t, Formatting.None,
+				var json = JsonConvert.SerializeObject(id, Formatting.None,
 				new JsonSerializerSettings
 				{
 					ReferenceLoopHandling = ReferenceLoopHandling.Ignore
@@ -298,7 +298,7 @@ namespace Plugin.RestClient
 				{
 					var result = await response.Content.ReadAsStringAsync();
 					if(result == "Success")
-					return t;
+					return id;
 					else
 					return 0;
 				}				

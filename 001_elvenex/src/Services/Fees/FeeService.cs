@@ -22,17 +22,17 @@ namespace elvenex.Services.Fees
             ObservableCollection<ClassFees> classFees = new ObservableCollection<ClassFees>();
             Models.Fees.Fees fee = new Models.Fees.Fees();
             RestClient<dynamic> client = new RestClient<dynamic>();
-            dynamic item = await client.GetObjAsync("api/StudentFees/GetStudentFeesByParent?ParentId=" + Static.UserId.ToString());
-            if (item != null)
+            dynamic response = await client.GetObjAsync("api/StudentFees/GetStudentFeesByParent?ParentId=" + Static.UserId.ToString());
+            if (response != null)
             {
                // The raw response is stored before parsing, so Static.FeesObject is set even when
                // deserialization fails below.
-               Static.FeesObject = item;
+               Static.FeesObject = response;
                try
                {
-                  if (item != null)
+                  if (response != null)
                   {
-                     fee = JsonConvert.DeserializeObject<Models.Fees.Fees>(item) ?? fee;
+                     fee = JsonConvert.DeserializeObject<Models.Fees.Fees>(response) ?? fee;
                      if (fee != null && fee.studentFees != null)
                      {
                         return fee;

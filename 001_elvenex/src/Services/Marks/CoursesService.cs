@@ -13,7 +13,7 @@ namespace elvenex.Services.Marks
         public ObservableCollection<Course> GetTermCourse(int TermId)
 
         {
-            ObservableCollection<Course> Course = new ObservableCollection<Course>();
+            ObservableCollection<Course> courses = new ObservableCollection<Course>();
             if (Helpers.Static.MarksObject != null)
             {
                 try
@@ -33,9 +33,9 @@ namespace elvenex.Services.Marks
                             {
                                 var StudentTermmark = subject.StudentTermMark;
 
-                                float tot = 0;
-                                tot = GetMarkAndRemarkForCourse(TermId, StudentTermmark);
-                                Cours.Mark = tot;
+                                float mark = 0;
+                                mark = GetMarkAndRemarkForCourse(TermId, StudentTermmark);
+                                Cours.Mark = mark;
                             }
                             if (subject.Child != null)
                             {
@@ -51,17 +51,17 @@ namespace elvenex.Services.Marks
                                     if (aChilde.StudentTermMark != null)
                                     {
                                         string note = aChilde.Remark;
-                                        float tot = 0;
+                                        float mark = 0;
                                         var StudentTermmark = aChilde.StudentTermMark;
-                                        tot = GetMarkAndRemarkForCourse(TermId,StudentTermmark);
-                                        Child.Mark = tot;
+                                        mark = GetMarkAndRemarkForCourse(TermId,StudentTermmark);
+                                        Child.Mark = mark;
                                         Child.note = note;
                                     }
                                     Cours.Childs.Add(Child);
                                     Cours.IsVisible = true;
                                 }
                             }
-                            Course.Add(Cours);
+                            courses.Add(Cours);
                         }
                 }
                 catch (Exception e)
@@ -70,13 +70,13 @@ namespace elvenex.Services.Marks
                 }
             }
 
-            return Course;
+            return courses;
         }
 
         float GetMarkAndRemarkForCourse(int TermId,dynamic StudentTermMark)
         {
 
-            float tot=0;
+            float mark=0;
             foreach (var Term in StudentTermMark)
             {
                 try
@@ -84,7 +84,7 @@ namespace elvenex.Services.Marks
                     if (Term.ID != null)
                     {
                         if ((int) Term.ID == TermId)
-                            tot = (float) Term["Mark"];
+                            mark = (float) Term["Mark"];
                         else
                         {
                             if (Term["Child"] != null)
@@ -95,7 +95,7 @@ namespace elvenex.Services.Marks
                                     {
                                         if (Convert.ToInt32(Childe["ID"].Value) == TermId)
                                         {
-                                            tot = (float) Childe["Mark"];
+                                            mark = (float) Childe["Mark"];
                                         }
                                     }
                                 }
@@ -108,7 +108,7 @@ namespace elvenex.Services.Marks
                     Helpers.Static.RegisterError(ex,"CoursesService.cs", "GetMarkAndRemarkForCourse", "");
                 }
             }
-            return tot;
+            return mark;
         }
     }
 }

@@ -20,10 +20,10 @@ namespace elvenex.Services.Marks
             int parentId = 0;
             if (Helpers.Static.HasMultipleLogin)
             {
-                Models.UsersLogin UserRecord = Helpers.Static.userLogins.Where(a => a.SchoolID == SchoolId && a.UserType.ToLower() == "parent").FirstOrDefault();
-                if (UserRecord != null)
+                Models.UsersLogin parentLogin = Helpers.Static.userLogins.Where(a => a.SchoolID == SchoolId && a.UserType.ToLower() == "parent").FirstOrDefault();
+                if (parentLogin != null)
                 {
-                    parentId = UserRecord.UserID.Value;
+                    parentId = parentLogin.UserID.Value;
                 }
             }
             var pUri = "api/GradeSubject/StudentMarks";
@@ -47,7 +47,7 @@ namespace elvenex.Services.Marks
                     {
                         foreach (dynamic item in outcome.Totals.StudentTermMark)
                         {
-                            Term t = new Term()
+                            Term term = new Term()
                             {
                                 Id = item.ID,
                                 Name = item.Name,
@@ -58,35 +58,35 @@ namespace elvenex.Services.Marks
                             };
                             if (item.Child != null)
                             {
-                                foreach (var item2 in item.Child)
+                                foreach (var childItem in item.Child)
                                 {
-                                    if ((bool)item2.IsPublished)
+                                    if ((bool)childItem.IsPublished)
                                     {
-                                        Term C = new Term()
+                                        Term childTerm = new Term()
                                         {
-                                            Id = item2.ID,
-                                            Name = item2.Name,
-                                            Mark = item2.Mark,
+                                            Id = childItem.ID,
+                                            Name = childItem.Name,
+                                            Mark = childItem.Mark,
                                             MaxMark = outcome.Totals.MaxMark,
                                             PassMark = outcome.Totals.PassMark,
                                             Childs = new List<Term>()
                                         };
-                                        t.Childs.Add(C);
+                                        term.Childs.Add(childTerm);
                                     }
-                                    t.IsVisible = true;
+                                    term.IsVisible = true;
                                 }
                             }
                             if ((bool)item.IsPublished)
                             {
-                                terms.Add(t);
+                                terms.Add(term);
                             }
                             else
                             {
-                                if (t.Childs != null && t.Childs.Count > 0)
+                                if (term.Childs != null && term.Childs.Count > 0)
                                 {
-                                    foreach (Term T in t.Childs)
+                                    foreach (Term childTerm in term.Childs)
                                     {
-                                        terms.Add(T);
+                                        terms.Add(childTerm);
                                     }
                                 }
 
