@@ -112,7 +112,7 @@ namespace elvenex.ViewModels
                         {
                             if (item.DueDate.Value.Date == value.Value.Date)
                             {
-                                var x = new CardDataModel()
+                                var card = new CardDataModel()
                                 {
 
                                     Image = (item.AttachmentsLogo != null) ? item.AttachmentsLogo : "icon.png",
@@ -130,16 +130,16 @@ namespace elvenex.ViewModels
                                     HasAssignment = (string.IsNullOrEmpty(item.AssignmentText) && string.IsNullOrEmpty(item.Attachments)) || item.IsBreak ? false : true,
                                 };
 
-                                if (!x.IsBreak && !x.HasAssignment)
+                                if (!card.IsBreak && !card.HasAssignment)
                                 {
-                                    x.NoAssignment = true;
+                                    card.NoAssignment = true;
                                 }
                                 else
                                 {
-                                    x.NoAssignment = false;
+                                    card.NoAssignment = false;
                                 }
 
-                                this.SelectedAssignment.Add(x);
+                                this.SelectedAssignment.Add(card);
                             }
                         }
                     }
@@ -160,9 +160,8 @@ namespace elvenex.ViewModels
 
         private async Task InitializeDataAsync()
         {
-            var _assignments = new AssignmentService();
-            ObservableCollection<Assignment> temp = await _assignments.GetAssignmentsAsync(null);
-            this.Assignments = temp;
+            var assignmentService = new AssignmentService();
+            this.Assignments = await assignmentService.GetAssignmentsAsync(null);
             this.SelectedDate = DateTime.Now;
         }
 

@@ -33,9 +33,9 @@ namespace elvenex.ViewModels
         {
             // After the viewers page opens, the date and class index are stored in Static. A later
             // instance reads them back in its field initializer and in InitializeDataAsync.
-            ViewViewers = new Command<TeacherAgenda>(async term =>
+            ViewViewers = new Command<TeacherAgenda>(async teacherAgenda =>
             {
-                await getViews(term);
+                await getViews(teacherAgenda);
                 elvenex.Helpers.Static.ReloadAgenda = true;
                 elvenex.Helpers.Static.AgendaDate = selectedDate.Value;
                 elvenex.Helpers.Static.AgendaSelectedClass = ClassSelectedIndex;
@@ -143,7 +143,7 @@ namespace elvenex.ViewModels
         {
             get
             {
-                return (selectedDate);
+                return selectedDate;
             }
             set
             {
@@ -277,7 +277,6 @@ namespace elvenex.ViewModels
                             // service gets. For example, 4 March 2024 becomes "03/04/2024"
                             // whatever the device culture is.
                             CultureInfo culture = new CultureInfo("en");
-                            culture = new CultureInfo("en");
                             var staffClass = SelectedCustomeStaffClass;
                             TeacherAgenda = await agendaService.GetAssignmentsAsync(value.Value.ToString("MM/dd/yyyy", culture), SelectedCustomeStaffClass.ClassId, SelectedCustomeStaffClass.GradeSection);
                             _selectedClassName = SelectedCustomeStaffClass.ClassName + "-(" + SelectedCustomeStaffClass.GradeSection + ")";
@@ -377,9 +376,7 @@ namespace elvenex.ViewModels
 
             // A sender that is not a TeacherAgenda becomes null. The resulting error is swallowed
             // inside getViews.
-            TeacherAgenda tAgenda = sender as TeacherAgenda;
-            
-            getViews(tAgenda);
+            getViews(sender as TeacherAgenda);
         }
         public System.Windows.Input.ICommand ViewViewers { get; protected set; }
 
@@ -394,8 +391,8 @@ namespace elvenex.ViewModels
                         Plugin.RestClient.RestClient<Assignment> requestService = new Plugin.RestClient.RestClient<Assignment>();
 
                         // A null ID turns into an empty string, giving "agendaID=" with no value.
-                        dynamic dynUsr = await requestService.GetObjAsync("api/Agenda/GetAgendaViews?agendaID=" + teacherAgenda.ID.ToString());
-                        UsersView users = Newtonsoft.Json.JsonConvert.DeserializeObject<UsersView>(dynUsr.ToString());
+                        dynamic response = await requestService.GetObjAsync("api/Agenda/GetAgendaViews?agendaID=" + teacherAgenda.ID.ToString());
+                        UsersView users = Newtonsoft.Json.JsonConvert.DeserializeObject<UsersView>(response.ToString());
 
                         // Save the date and class before opening the modal page, so the agenda can
                         // be rebuilt with them afterwards.

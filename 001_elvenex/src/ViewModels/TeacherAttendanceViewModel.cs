@@ -53,7 +53,7 @@ namespace elvenex.ViewModels
         /// Shows the no-data text only once a load has left the list empty, otherwise an empty
         /// string. The setter ignores values.
         /// </summary>
-        public string NotFoundLabelAtan
+        public string NotFoundLabel
         {
 
             get
@@ -90,9 +90,7 @@ namespace elvenex.ViewModels
 
             set
             {
-                var date = value;
-
-                if (date != this.selectedDate)
+                if (value != this.selectedDate)
                 {
                     this.selectedDate = value;
 
@@ -109,7 +107,7 @@ namespace elvenex.ViewModels
         private ObservableCollection<CustomStaffClass> CustomStaffClass = new ObservableCollection<CustomStaffClass>();
         private async Task InitializeDataAsync()
         {
-            CustomClassStaffService iClassService = new CustomClassStaffService();
+            CustomClassStaffService classService = new CustomClassStaffService();
 
             // The class list is fetched only when the shared cache is null or empty. Otherwise
             // every screen reuses the cached list.
@@ -119,7 +117,7 @@ namespace elvenex.ViewModels
             }
             else
             {
-                this.CustomStaffClass = await iClassService.GetClassList(0);
+                this.CustomStaffClass = await classService.GetClassList(0);
 
                 Static.StaffClasses = this.CustomStaffClass;
             }
@@ -184,9 +182,9 @@ namespace elvenex.ViewModels
             // through property notifications.
             InitializeDataAsync();
 
-            this.ToggleSwitchCommand = new Xamarin.Forms.Command<StudentClassAttendance>((TeacherAgenda =>
+            this.ToggleSwitchCommand = new Xamarin.Forms.Command<StudentClassAttendance>(attendance =>
             {
-            }));
+            });
         }
 
         #endregion
@@ -254,7 +252,7 @@ namespace elvenex.ViewModels
                     // Without a class or a date, both lists stay empty and the no-data text shows.
                     if (this.SelectedCustomeStaffClass != null && value.HasValue)
                     {
-                        this.OnPropertyChanged("NotFoundLabelAtan");
+                        this.OnPropertyChanged("NotFoundLabel");
 
                         StudentService _Studentservice = new StudentService();
 
@@ -297,7 +295,7 @@ namespace elvenex.ViewModels
                 this.OnPropertyChanged("SelectedClassName");
                 this.OnPropertyChanged("ViewList");
                 this.OnPropertyChanged("HideList");
-                this.OnPropertyChanged("NotFoundLabelAtan");
+                this.OnPropertyChanged("NotFoundLabel");
             }
         }
 
@@ -307,10 +305,10 @@ namespace elvenex.ViewModels
             {
                 if (SelectedDate.HasValue)
                 {
-                    var today = this.SelectedDate.Value;
+                    var date = this.SelectedDate.Value;
                     // Produces "weekday, month name, day", e.g. "Monday, March 4". The weekday is
                     // the enum name and the month name follows the current culture.
-                    var resultText = $"{today.DayOfWeek}, {System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(today.Month)} {today.Day}";
+                    var resultText = $"{date.DayOfWeek}, {System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(date.Month)} {date.Day}";
 
                     if (Xamarin.Forms.Device.OS == TargetPlatform.Android)
                     {

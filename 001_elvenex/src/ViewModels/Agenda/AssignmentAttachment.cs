@@ -8,7 +8,6 @@ using Acr.UserDialogs;
 using elvenex.Helpers;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Syncfusion.XForms.Buttons;
 using elvenex.Models;
 using elvenex.Models.Assignments;
 using elvenex.Views.Agenda;
@@ -131,9 +130,9 @@ namespace elvenex.ViewModels.Agenda
 
                         else if (result.code == Code.Success)
                         {
-                            var AssignmentAttachments = JsonConvert.DeserializeObject<List<AssignmentAttachments>>(result.result.ToString());
+                            var attachments = JsonConvert.DeserializeObject<List<AssignmentAttachments>>(result.result.ToString());
 
-                            foreach (var item in AssignmentAttachments)
+                            foreach (var item in attachments)
                             {
                                 // Edit and publish state come from the agenda, not from the server
                                 // rows.
@@ -143,7 +142,7 @@ namespace elvenex.ViewModels.Agenda
                             }
 
                             // Only a non-empty result raises IsEmpty here.
-                            if (AssignmentAttachments.Count() > 0)
+                            if (attachments.Count() > 0)
                                 OnPropertyChanged("IsEmpty");
 
                             if (AssignmentAttachmentsCollection.Count() > 0)
@@ -159,7 +158,7 @@ namespace elvenex.ViewModels.Agenda
                                     if (TeacherAgenda.IsPublished != null && TeacherAgenda.IsPublished == true)
                                     {
                                         Pg.PublishStack.IsVisible = true;
-                                        ((SfButton)Pg.Publish).Text = "UnPublish Assignments";
+                                        Pg.Publish.Text = "UnPublish Assignments";
                                     }
                                 }
 
@@ -168,7 +167,7 @@ namespace elvenex.ViewModels.Agenda
                                     if (TeacherAgenda.IsPublished == null || TeacherAgenda.IsPublished == false)
                                     {
                                         Pg.PublishStack.IsVisible = true;
-                                        ((SfButton)Pg.Publish).Text = "Publish Assignments";
+                                        Pg.Publish.Text = "Publish Assignments";
                                     }
                                 }
                             }
@@ -208,8 +207,8 @@ namespace elvenex.ViewModels.Agenda
         /// </summary>
         public void OnButtonTapped(object obj)
         {
-            var txt = obj as Button;
-            txt.BackgroundColor = Color.AliceBlue;
+            var button = obj as Button;
+            button.BackgroundColor = Color.AliceBlue;
         }
 
     }

@@ -99,12 +99,12 @@ namespace elvenex.ViewModels.Agenda
 
                         else if (result.code == Code.Success)
                         {
-                            var AssignmentAttachments = JsonConvert.DeserializeObject<List<AssignmentAttachments>>(result.result.ToString());
+                            var attachments = JsonConvert.DeserializeObject<List<AssignmentAttachments>>(result.result.ToString());
 
                             // Numbers are 1-based in server order, so three answers get 1, 2 and
                             // 3.
                             int i = 1;
-                            foreach (var item in AssignmentAttachments)
+                            foreach (var item in attachments)
                             {
                                 item.Number = i;
                                 // Adding through the field raises no property change; the
@@ -113,7 +113,7 @@ namespace elvenex.ViewModels.Agenda
                                 i++;
                             }
 
-                            if (AssignmentAttachments.Count() > 0)
+                            if (attachments.Count() > 0)
                                 OnPropertyChanged("IsEmpty");
 
                             OnPropertyChanged("AssignmentAttachmentsCollection");
@@ -150,8 +150,8 @@ namespace elvenex.ViewModels.Agenda
         /// </summary>
         public void OnButtonTapped(object obj)
         {
-            var txt = obj as Button;
-            txt.BackgroundColor = Color.AliceBlue;
+            var button = obj as Button;
+            button.BackgroundColor = Color.AliceBlue;
         }
 
     }

@@ -111,21 +111,21 @@ namespace elvenex.ViewModels.Agenda
                         else if (result.code == Code.Success)
                         {
                             // Only the data list of the paged result is kept.
-                            var AssignmentReply = JsonConvert.DeserializeObject<PagedAssignmentsAnswers>(result.result.ToString()).data;
+                            var replies = JsonConvert.DeserializeObject<PagedAssignmentsAnswers>(result.result.ToString()).data;
 
-                            foreach (var item in AssignmentReply)
+                            foreach (var item in replies)
                             {
                                 assignmentReplyCollection.Add(item);
                             }
 
-                            if (AssignmentReply.Count() > 0)
+                            if (replies.Count() > 0)
                                 OnPropertyChanged("IsEmpty");
 
                             OnPropertyChanged("AssignmentReplyCollection");
 
                             // An empty success result gets its own alert. A No__Data_ code shows
                             // the support message instead.
-                            if (AssignmentReply.Count() == 0)
+                            if (replies.Count() == 0)
                             {
                                 await page.DisplayAlert("No Replies Found", "", "Ok");
                             }
@@ -162,8 +162,8 @@ namespace elvenex.ViewModels.Agenda
         /// </summary>
         public void OnButtonTapped(object obj)
         {
-            var txt = obj as Button;
-            txt.BackgroundColor = Color.AliceBlue;
+            var button = obj as Button;
+            button.BackgroundColor = Color.AliceBlue;
         }
 
     }

@@ -11,7 +11,7 @@ namespace elvenex.ViewModels.Agenda
     {
         ObservableCollection<StudentViewModel> studentViewModels;
         ObservableCollection<ParentViewModel> parentViewModels;
-        string termName;
+        string viewersTitle;
         public bool FoundStudent { get; set; }
         public bool FoundParent { get; set; }
         public ObservableCollection<StudentViewModel> StudentViewModels
@@ -38,15 +38,15 @@ namespace elvenex.ViewModels.Agenda
                 }
             }
         }
-        public string TermName
+        public string ViewersTitle
         {
-            get { return termName; }
+            get { return viewersTitle; }
             set
             {
-                if (value != termName)
+                if (value != viewersTitle)
                 {
-                    termName = value;
-                    NotifyPropertyChanged("TermName");
+                    viewersTitle = value;
+                    NotifyPropertyChanged("ViewersTitle");
                 }
             }
         }
@@ -82,7 +82,7 @@ namespace elvenex.ViewModels.Agenda
             {
                 FoundParent = true;
             }
-            TermName = "Assignment Viewers (" + Count + ")";
+            ViewersTitle = "Assignment Viewers (" + Count + ")";
         }
     }
 }

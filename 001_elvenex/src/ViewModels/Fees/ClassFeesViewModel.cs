@@ -60,9 +60,9 @@ namespace elvenex.ViewModels.Fees
             StudentName = studentFee.StudentName;
             TotalFeesTerm = studentFee.TotalFees;
             ClassFees = new ObservableCollection<ClassFees>();
-            foreach (var payment in studentFee.ClassFeesList)
+            foreach (var classFee in studentFee.ClassFeesList)
             {
-                ClassFees.Add(payment);
+                ClassFees.Add(classFee);
             }
 
         }

@@ -47,24 +47,24 @@ namespace elvenex.ViewModels.Fees
         {
             _StudentFees = new ObservableCollection<StudentFees>();
             _HasFee = true;
-            ViewPayments = new Command<StudentFees>(term =>
+            ViewPayments = new Command<StudentFees>(studentFees =>
             {
-                Application.Current.MainPage.Navigation.PushModalAsync(new PaymentPage(term));
+                Application.Current.MainPage.Navigation.PushModalAsync(new PaymentPage(studentFees));
             });
-            ViewClassFees = new Command<StudentFees>(term =>
+            ViewClassFees = new Command<StudentFees>(studentFees =>
             {
-                Application.Current.MainPage.Navigation.PushModalAsync(new Views.Fees.ClassFees (term));
+                Application.Current.MainPage.Navigation.PushModalAsync(new Views.Fees.ClassFees (studentFees));
             });
             InitializeStudentFees();
         }
 
         private async void InitializeStudentFees()
         {
-            FeeService studentFees = new FeeService();
-            var payment = await studentFees.GetFees();
-            if(payment != null)
+            FeeService feeService = new FeeService();
+            var fees = await feeService.GetFees();
+            if(fees != null)
             {
-                StudentFees = payment.studentFees;
+                StudentFees = fees.studentFees;
                 if (StudentFees != null && StudentFees.Count > 0)
                 {
                     HasFee = true;
@@ -104,11 +104,11 @@ namespace elvenex.ViewModels.Fees
             }
         }
 
-        private void UpdateFees(StudentFees term)
+        private void UpdateFees(StudentFees studentFees)
         {
-            var index = StudentFees.IndexOf(term);
-            this.StudentFees.Remove(term);
-            this.StudentFees.Insert(index, term);
+            var index = StudentFees.IndexOf(studentFees);
+            this.StudentFees.Remove(studentFees);
+            this.StudentFees.Insert(index, studentFees);
         }
     }
 }
