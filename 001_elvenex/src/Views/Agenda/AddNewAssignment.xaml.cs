@@ -23,7 +23,7 @@ namespace elvenex.Views.Agenda
     {
         private FileData fileData;
         public bool fromEdit { get; set; }
-        public double value { get; set; }
+        public double editorHeight { get; set; }
         public StreamReader MyStream { get; set; }
         public AssignmentAttachments assignmentAttachmentsGlobal { get; set; }
 
@@ -39,7 +39,7 @@ namespace elvenex.Views.Agenda
             this.BindingContext = new CommandDemoViewModel(this);
             this.fromEdit = fromEdit;
             this.teacherAgenda = teacherAgenda;
-            value = AssignmentTextEntry.Height;
+            editorHeight = AssignmentTextEntry.Height;
 
             DeadLinePicker.MinimumDate = DateTime.UtcNow;
 
@@ -124,9 +124,9 @@ namespace elvenex.Views.Agenda
         private void AssignmentTextEntry_SizeChanged(object sender, EventArgs e)
         {
             var _richTextEdit = sender as SfRichTextEditor;
-            if (value != -1)
+            if (editorHeight != -1)
             {
-                if (value > _richTextEdit.Height)
+                if (editorHeight > _richTextEdit.Height)
                 {
                     StackIamgeView.IsVisible = false;
                     StackDeadLine.IsVisible = false;
@@ -148,7 +148,7 @@ namespace elvenex.Views.Agenda
             }
             else
             {
-                value = _richTextEdit.Height;
+                editorHeight = _richTextEdit.Height;
             }
         }
 
@@ -165,7 +165,7 @@ namespace elvenex.Views.Agenda
                 using (UserDialogs.Instance.Loading("Checking File Details...", null, null, true, MaskType.Black))
                 {
                     Static.Load = true;
-                    fileData = fileData = await CrossFilePicker.Current.PickFile(fileTypes);
+                    fileData = await CrossFilePicker.Current.PickFile(fileTypes);
 
                     if (fileData != null)
                     {
@@ -199,19 +199,19 @@ namespace elvenex.Views.Agenda
                                     {
                                         throw new Exception("1");
                                     }
-                                    if (result.code == default(elvenex.ViewModels.Code))
+                                    if (result.code == elvenex.ViewModels.Code.ServerError)
                                     {
                                         throw new Exception("2");
                                     }
                                     else if (result.code == elvenex.ViewModels.Code.Success)
                                     {
-                                        var obj = JsonConvert.DeserializeObject<AssignmentAttachments>(result.result.ToString());
-                                        if (obj != null && !string.IsNullOrEmpty(obj.FileName))
+                                        var uploaded = JsonConvert.DeserializeObject<AssignmentAttachments>(result.result.ToString());
+                                        if (uploaded != null && !string.IsNullOrEmpty(uploaded.FileName))
                                         {
-                                            fileinfo = obj;                                      
+                                            fileinfo = uploaded;                                      
                                             PickFile.IsVisible = false;
                                             removeButton.IsVisible = true;
-                                            FileImagePreview.Source = obj.AttachmentsLogo;
+                                            FileImagePreview.Source = uploaded.AttachmentsLogo;
                                             FileImagePreview.IsVisible = true;
                                         }
                                         else
@@ -228,22 +228,22 @@ namespace elvenex.Views.Agenda
                         }
                         catch (Exception ex)
                         {
-                            string m = ex.Message;
+                            string message = ex.Message;
 
-                            if (m == "1")
+                            if (message == "1")
                             {
-                                m = "Something Went Wrong, Please Check Your Internet Connection";
+                                message = "Something Went Wrong, Please Check Your Internet Connection";
                             }
-                            else if (m == "2")
+                            else if (message == "2")
                             {
-                                m = "Something went wrong, support team has been notified ";
+                                message = "Something went wrong, support team has been notified ";
                             }
                             else
                             {
                                 Static.RegisterLoginError(ex, "Upload file ", "upload file Error", Static.UserId, Static.UserType, "AddNewAssignment", Static.SchoolId);
                             }
 
-                            await DisplayAlert(m, "", "Ok");
+                            await DisplayAlert(message, "", "Ok");
                         }
                         // A file the server did not accept is not kept for saving.
                         if (fileinfo == null)
@@ -256,9 +256,8 @@ namespace elvenex.Views.Agenda
 
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string k = ex.Message;
                 await DisplayAlert("Could not upload the file, please try again", "", "Ok");
                 fileData = null;
             }
@@ -302,9 +301,9 @@ namespace elvenex.Views.Agenda
                         assignmentAttachmentsGlobal.AssignmentText = AssignmentTextEntry.GetHtmlString();
                         assignmentAttachmentsGlobal.AllowStudentReplay = SwitchReply.IsOn;
                         assignmentList.Add(assignmentAttachmentsGlobal);
-                        var assignmentOne = JsonConvert.SerializeObject(assignmentList, Formatting.Indented);
+                        var assignmentJson = JsonConvert.SerializeObject(assignmentList, Formatting.Indented);
 
-                        multipartFormDataContent.Add(new StringContent(assignmentOne), "AssignmentAttachments");
+                        multipartFormDataContent.Add(new StringContent(assignmentJson), "AssignmentAttachments");
                         var client = new HttpClient();
                         var accessToken = Static.token;
                         client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
@@ -337,9 +336,9 @@ namespace elvenex.Views.Agenda
 
         private async void SaveButton_Clicked(object sender, EventArgs e)
         {
-            var x = AssignmentTextEntry.Text;
+            var text = AssignmentTextEntry.Text;
 
-            if (string.IsNullOrEmpty(x) || x.Length <= 5 )
+            if (string.IsNullOrEmpty(text) || text.Length <= 5 )
             {
                 await DisplayAlert("Please Add Assignment Text ", "", "Ok");
                 return;
@@ -374,8 +373,8 @@ namespace elvenex.Views.Agenda
                             multipartFormDataContent.Add(new StringContent(assignmentAttachmentsGlobal.AssignmentText), "data[AssignmentText]");
                             multipartFormDataContent.Add(new StringContent(teacherAgenda.StaffGradeID.ToString()), "data[Staff_Grade_ID]");
                             multipartFormDataContent.Add(new StringContent(teacherAgenda.DueDate.Value.ToString("yyyy/MM/dd", _dateCulture)), "data[DueDate]");
-                            string isPublishedBool = (teacherAgenda.IsPublished.HasValue && teacherAgenda.IsPublished.Value ? true : false).ToString();
-                            multipartFormDataContent.Add(new StringContent(isPublishedBool), "data[IsPublished]");
+                            string isPublishedText = (teacherAgenda.IsPublished.HasValue && teacherAgenda.IsPublished.Value ? true : false).ToString();
+                            multipartFormDataContent.Add(new StringContent(isPublishedText), "data[IsPublished]");
 
                             multipartFormDataContent.Add(new StringContent("null"), "data[Attachments]");
 
@@ -408,13 +407,13 @@ namespace elvenex.Views.Agenda
                             assignmentAttachmentsGlobal.FileSize = fileinfo.FileSize;
                             assignmentAttachmentsGlobal.IsPublished = teacherAgenda.IsPublished;
                             assignmentList.Add(assignmentAttachmentsGlobal);
-                            var assignmentOne = JsonConvert.SerializeObject(assignmentAttachmentsGlobal);
+                            var assignmentJson = JsonConvert.SerializeObject(assignmentAttachmentsGlobal);
 
                             var assignmentlist = new List<string>();
 
-                            assignmentlist.Add(assignmentOne);
+                            assignmentlist.Add(assignmentJson);
 
-                            multipartFormDataContent.Add(new StringContent(assignmentOne), "data[AssignmentAttachments]");
+                            multipartFormDataContent.Add(new StringContent(assignmentJson), "data[AssignmentAttachments]");
 
 
                             var client = new HttpClient();
@@ -426,22 +425,22 @@ namespace elvenex.Views.Agenda
 
                             if (response.IsSuccessStatusCode)
                             {
-                                var resultc = Newtonsoft.Json.JsonConvert.DeserializeObject<elvenex.ViewModels.ResultModel>(await response.Content.ReadAsStringAsync());
+                                var result = Newtonsoft.Json.JsonConvert.DeserializeObject<elvenex.ViewModels.ResultModel>(await response.Content.ReadAsStringAsync());
 
-                                if (resultc == null)
+                                if (result == null)
                                 {
                                     throw new Exception("1");
                                 }
-                                if (resultc.code == default(elvenex.ViewModels.Code))
+                                if (result.code == elvenex.ViewModels.Code.ServerError)
                                 {
                                     throw new Exception("2");
                                 }
-                                else if (resultc.code == elvenex.ViewModels.Code.Success)
+                                else if (result.code == elvenex.ViewModels.Code.Success)
                                 {
-                                    var asign = JsonConvert.DeserializeObject<Assignment>(resultc.result.ToString());
-                                    if (asign != null && asign.Id != 0)
+                                    var assignment = JsonConvert.DeserializeObject<Assignment>(result.result.ToString());
+                                    if (assignment != null && assignment.Id != 0)
                                     {
-                                        AgendaNewId = asign.Id;
+                                        AgendaNewId = assignment.Id;
                                     }
                                     await DisplayAlert("Assignment Successfully Saved ", "", "Ok");
                                     await Navigation.PopModalAsync();
@@ -491,8 +490,8 @@ namespace elvenex.Views.Agenda
                             multipartFormDataContent.Add(new StringContent(assignmentAttachmentsGlobal.AssignmentText), "data[AssignmentText]");
                             multipartFormDataContent.Add(new StringContent(teacherAgenda.StaffGradeID.ToString()), "data[Staff_Grade_ID]");
                             multipartFormDataContent.Add(new StringContent(teacherAgenda.DueDate.Value.ToString("yyyy/MM/dd", _dateCulture)), "data[DueDate]");
-                            string isPublishedBool = (teacherAgenda.IsPublished.HasValue && teacherAgenda.IsPublished.Value ? true : false).ToString();
-                            multipartFormDataContent.Add(new StringContent(isPublishedBool), "data[IsPublished]");
+                            string isPublishedText = (teacherAgenda.IsPublished.HasValue && teacherAgenda.IsPublished.Value ? true : false).ToString();
+                            multipartFormDataContent.Add(new StringContent(isPublishedText), "data[IsPublished]");
                             multipartFormDataContent.Add(new StringContent("null"), "data[Attachments]");
                             multipartFormDataContent.Add(new StringContent(teacherAgenda.ClassId.ToString()), "data[ClassID]");
                             multipartFormDataContent.Add(new StringContent(teacherAgenda.grade_section), "data[GradeSection]");
@@ -506,13 +505,13 @@ namespace elvenex.Views.Agenda
                             assignmentAttachmentsGlobal.FromMobile = true;
                             assignmentAttachmentsGlobal.IsPublished = teacherAgenda.IsPublished;
                             assignmentList.Add(assignmentAttachmentsGlobal);
-                            var assignmentOne = JsonConvert.SerializeObject(assignmentAttachmentsGlobal);
+                            var assignmentJson = JsonConvert.SerializeObject(assignmentAttachmentsGlobal);
 
                             var assignmentlist = new List<string>();
 
-                            assignmentlist.Add(assignmentOne);
+                            assignmentlist.Add(assignmentJson);
 
-                            multipartFormDataContent.Add(new StringContent(assignmentOne), "data[AssignmentAttachments]");
+                            multipartFormDataContent.Add(new StringContent(assignmentJson), "data[AssignmentAttachments]");
 
 
                             var client = new HttpClient();
@@ -524,22 +523,22 @@ namespace elvenex.Views.Agenda
 
                             if (response.IsSuccessStatusCode)
                             {
-                                var resultl = Newtonsoft.Json.JsonConvert.DeserializeObject<elvenex.ViewModels.ResultModel>(await response.Content.ReadAsStringAsync());
+                                var result = Newtonsoft.Json.JsonConvert.DeserializeObject<elvenex.ViewModels.ResultModel>(await response.Content.ReadAsStringAsync());
 
-                                if (resultl == null)
+                                if (result == null)
                                 {
                                     throw new Exception("1");
                                 }
-                                if (resultl.code == default(elvenex.ViewModels.Code))
+                                if (result.code == elvenex.ViewModels.Code.ServerError)
                                 {
                                     throw new Exception("2");
                                 }
-                                else if (resultl.code == elvenex.ViewModels.Code.Success)
+                                else if (result.code == elvenex.ViewModels.Code.Success)
                                 {
-                                    var asign = JsonConvert.DeserializeObject<Assignment>(resultl.result.ToString());
-                                    if (asign != null && asign.Id != 0)
+                                    var assignment = JsonConvert.DeserializeObject<Assignment>(result.result.ToString());
+                                    if (assignment != null && assignment.Id != 0)
                                     {
-                                        AgendaNewId = asign.Id;
+                                        AgendaNewId = assignment.Id;
                                     }
 
                                     await DisplayAlert("Assignment Successfully Saved ", "", "Ok");
@@ -592,20 +591,20 @@ namespace elvenex.Views.Agenda
                             assignmentAttachmentsGlobal.IsPublished = teacherAgenda.IsPublished;
                             assignmentList.Add(assignmentAttachmentsGlobal);
 
-                            var tt = new Plugin.RestClient.RestClient<List<AssignmentAttachments>>();
-                            var json = await tt.PostAsyncWithHttpMessage(assignmentList, "api/Agenda/UpdateAssignmentAttachments");
+                            var restClient = new Plugin.RestClient.RestClient<List<AssignmentAttachments>>();
+                            var result = await restClient.PostAsyncWithHttpMessage(assignmentList, "api/Agenda/UpdateAssignmentAttachments");
 
-                            if (json != null)
+                            if (result != null)
                             {
-                                if (json == null)
+                                if (result == null)
                                 {
                                     throw new Exception("1");
                                 }
-                                if (json.code == default(elvenex.ViewModels.Code))
+                                if (result.code == elvenex.ViewModels.Code.ServerError)
                                 {
                                     throw new Exception("2");
                                 }
-                                else if (json.code == elvenex.ViewModels.Code.Success)
+                                else if (result.code == elvenex.ViewModels.Code.Success)
                                 {
                                     await DisplayAlert("Assignment Successfully Saved ", "", "Ok");
                                     await Navigation.PopModalAsync();
@@ -659,7 +658,7 @@ namespace elvenex.Views.Agenda
                             using (UserDialogs.Instance.Loading("Removing the File...", null, null, true, MaskType.Black))
                             {
                                 Static.Load = true;
-                                string url2 = Static.BaseUrl + "api/Agenda/DeleteOnlyFileAttchament?Id=" + assignmentAttachmentsGlobal.ID;
+                                string url = Static.BaseUrl + "api/Agenda/DeleteOnlyFileAttchament?Id=" + assignmentAttachmentsGlobal.ID;
                                 var values = new Dictionary<string, string>
                                     {
                                     { "Id", assignmentAttachmentsGlobal.ID.ToString() }
@@ -667,18 +666,17 @@ namespace elvenex.Views.Agenda
                                 FormUrlEncodedContent content = new FormUrlEncodedContent(values);
                                 string accessToken = Static.token;
 
-                                var clientOne = new HttpClient();
-                                clientOne.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
+                                var client = new HttpClient();
+                                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
                                 content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
-                                var response2 = await clientOne.PostAsync(url2, content).ConfigureAwait(false);
-                                var h = response2.StatusCode;
-                                var result = Newtonsoft.Json.JsonConvert.DeserializeObject<elvenex.ViewModels.ResultModel>(await response2.Content.ReadAsStringAsync());
+                                var response = await client.PostAsync(url, content).ConfigureAwait(false);
+                                var result = Newtonsoft.Json.JsonConvert.DeserializeObject<elvenex.ViewModels.ResultModel>(await response.Content.ReadAsStringAsync());
                                 if (result == null)
                                 {
                                     throw new Exception("1");
                                 }
-                                if (result.code == default(elvenex.ViewModels.Code))
+                                if (result.code == elvenex.ViewModels.Code.ServerError)
                                 {
                                     throw new Exception("2");
                                 }
@@ -701,22 +699,22 @@ namespace elvenex.Views.Agenda
                         }
                         catch (Exception ex)
                         {
-                            string ml = ex.Message;
+                            string message = ex.Message;
 
-                            if (ml == "1")
+                            if (message == "1")
                             {
-                                ml = "Something Went Wrong, Please Check Your Internet Connection";
+                                message = "Something Went Wrong, Please Check Your Internet Connection";
                             }
-                            else if (ml == "2")
+                            else if (message == "2")
                             {
-                                ml = "something went wrong support team has been notified ";
+                                message = "something went wrong support team has been notified ";
                             }
                             else
                             {
                                 Static.RegisterLoginError(ex, "DeleteAssignment", "Assignment Error", Static.UserId, Static.UserType, "AssignmentAttachments", Static.SchoolId);
 
                             }
-                            await this.DisplayAlertOnUi("", ml, "OK", "cancel");
+                            await this.DisplayAlertOnUi("", message, "OK", "cancel");
                         }
                     }
                     else
@@ -758,7 +756,7 @@ namespace elvenex.Views.Agenda
                         using (UserDialogs.Instance.Loading("Deleting Assignment...", null, null, true, MaskType.Black))
                         {
                             Static.Load = true;
-                            string url2 = Static.BaseUrl + "api/Agenda/DeleteOneAttchament?Id=" + assignmentAttachmentsGlobal.ID;
+                            string url = Static.BaseUrl + "api/Agenda/DeleteOneAttchament?Id=" + assignmentAttachmentsGlobal.ID;
                             var values = new Dictionary<string, string>
                                     {
                                     { "Id", assignmentAttachmentsGlobal.ID.ToString() }
@@ -766,18 +764,17 @@ namespace elvenex.Views.Agenda
                             FormUrlEncodedContent content = new FormUrlEncodedContent(values);
                             string accessToken = Static.token;
 
-                            var clientOne = new HttpClient();
-                            clientOne.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
+                            var client = new HttpClient();
+                            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
                             content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
-                            var response2 = await clientOne.PostAsync(url2, content).ConfigureAwait(false);
-                            var h = response2.StatusCode;
-                            var result = Newtonsoft.Json.JsonConvert.DeserializeObject<elvenex.Models.AgendaAttachmentViewModel>(await response2.Content.ReadAsStringAsync());
+                            var response = await client.PostAsync(url, content).ConfigureAwait(false);
+                            var result = Newtonsoft.Json.JsonConvert.DeserializeObject<elvenex.Models.AgendaAttachmentViewModel>(await response.Content.ReadAsStringAsync());
                             if (result == null)
                             {
                                 throw new Exception("1");
                             }
-                            if (result.code == default(CodeOperation))
+                            if (result.code == CodeOperation.ServerError)
                             {
                                 throw new Exception("2");
                             }
@@ -791,7 +788,7 @@ namespace elvenex.Views.Agenda
                                 }
                                 Device.BeginInvokeOnMainThread(() =>
                                 {
-                                    this.tx();
+                                    this.ClosePage();
                                 });                            
 
                             }
@@ -799,22 +796,22 @@ namespace elvenex.Views.Agenda
                     }
                     catch (Exception ex)
                     {
-                        string ml = ex.Message;
+                        string message = ex.Message;
 
-                        if (ml == "1")
+                        if (message == "1")
                         {
-                            ml = "Something Went Wrong, Please Check Your Internet Connection";
+                            message = "Something Went Wrong, Please Check Your Internet Connection";
                         }
-                        else if (ml == "2")
+                        else if (message == "2")
                         {
-                            ml = "something went wrong support team has been notified ";
+                            message = "something went wrong support team has been notified ";
                         }
                         else
                         {
                             Static.RegisterLoginError(ex, "DeleteAssignment", "Assignment Error", Static.UserId, Static.UserType, "AssignmentAttachments", Static.SchoolId);
 
                         }
-                        await this.DisplayAlertOnUi("", ml, "OK", "cancel");
+                        await this.DisplayAlertOnUi("", message, "OK", "cancel");
                     }
                 }
 
@@ -828,14 +825,14 @@ namespace elvenex.Views.Agenda
             Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(new RepliesList(this.teacherAgenda, this.assignmentAttachmentsGlobal));
         }
 
-        void tw()
+        void ShowAttachButton()
         {
             removeButton.IsVisible = false;
             FileImagePreview.IsVisible = false;
             PickFile.IsVisible = true;
         }
 
-        private async void tx() {
+        private async void ClosePage() {
             await Navigation.PopModalAsync();
         }
     }

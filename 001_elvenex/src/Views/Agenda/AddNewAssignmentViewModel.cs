@@ -51,22 +51,22 @@ namespace elvenex.Views.Agenda
         CultureInfo _dateCulture = new CultureInfo("en");
         void OkButton()
         {
-            var hy = page as AddNewAssignment;
-            if(hy!=null)
+            var addPage = page as AddNewAssignment;
+            if(addPage!=null)
             {
-                var eee = hy.DeadLinePicker.Date;
+                var pickedDate = addPage.DeadLinePicker.Date;
                 // Today's date counts as no choice, and the stored deadline is left unchanged.
-                if(DateTime.Now.Year == eee.Year && DateTime.Now.Month == eee.Month && DateTime.Now.Day == eee.Day)
+                if(DateTime.Now.Year == pickedDate.Year && DateTime.Now.Month == pickedDate.Month && DateTime.Now.Day == pickedDate.Day)
                 {
                   
-                     hy.pickerButton.Text = "Choose Deadline Date";
+                     addPage.pickerButton.Text = "Choose Deadline Date";
                 }
                 else
                 {
                     // Local midnight becomes UTC; at UTC+2 it is stored as 22:00 on the previous
                     // day.
-                    hy.assignmentAttachmentsGlobal.DeadlinedDate = eee.ToUniversalTime();
-                    hy.pickerButton.Text = "Selected Date  " + eee.ToString("yyyy/MM/dd", _dateCulture);
+                    addPage.assignmentAttachmentsGlobal.DeadlinedDate = pickedDate.ToUniversalTime();
+                    addPage.pickerButton.Text = "Selected Date  " + pickedDate.ToString("yyyy/MM/dd", _dateCulture);
                 }
             }
           

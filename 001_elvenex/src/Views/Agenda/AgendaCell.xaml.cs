@@ -14,7 +14,7 @@ namespace elvenex.Views.Agenda
             InitCell();
             
         }
-        public AgendaStaffPage AgendaViewModel { get; private set; }
+        public AgendaStaffPage AgendaStaffPage { get; private set; }
 
 
         public void InitCell()
@@ -43,22 +43,22 @@ namespace elvenex.Views.Agenda
 
          
 
-            var headerText = new HtmlWebViewSource();
+            var htmlSource = new HtmlWebViewSource();
 
-            headerText.Html = item.AssignmentText;
+            htmlSource.Html = item.AssignmentText;
 
-            var teacherAgenda = AgendaStaffPage.Instance.BindingContext as TeacherAgendaViewModel;
+            var teacherAgendaViewModel = AgendaStaffPage.Instance.BindingContext as TeacherAgendaViewModel;
 
             viewersBurron.Clicked += (object sender, EventArgs args) =>
 
             {
 
-                teacherAgenda.ViewersClick(item, null);
+                teacherAgendaViewModel.ViewersClick(item, null);
 
             };
 
 
-            webviewText.Source = headerText;
+            webviewText.Source = htmlSource;
             stackLayoutBorder.BackgroundColor = Color.FromHex(item.LineBorder);
 
             webviewText.Navigating += async (s, e) =>

@@ -21,7 +21,7 @@ namespace elvenex.Views.Agenda
         public bool loaded = false;
         public static TeacherAgenda teacherAgendaStatic { get; set; } = null;
 
-        public AssignmentList(Assignment ass, DateTime? selectedDate, TeacherAgenda TeacherAgenda)
+        public AssignmentList(Assignment assignment, DateTime? selectedDate, TeacherAgenda TeacherAgenda)
         {
 
 
@@ -30,7 +30,7 @@ namespace elvenex.Views.Agenda
 
             if (!loaded)
             {
-                BindingContext = new AssignmentAttachment(this, ass, selectedDate, TeacherAgenda);
+                BindingContext = new AssignmentAttachment(this, assignment, selectedDate, TeacherAgenda);
                 TeacherAgenda.DueDate = selectedDate;
 
                 teacherAgendaStatic = new TeacherAgenda();
@@ -116,23 +116,23 @@ namespace elvenex.Views.Agenda
 
 
                         Static.Load = true;
-                        RestClient<List<int>> cl = new RestClient<List<int>>();
-                        List<int> list = new List<int>();
-                        list.Add(teacherAgendaGlobal.ID.Value);
+                        RestClient<List<int>> restClient = new RestClient<List<int>>();
+                        List<int> agendaIds = new List<int>();
+                        agendaIds.Add(teacherAgendaGlobal.ID.Value);
 
 
-                        string str = "";
+                        string relativePath = "";
 
                         if (teacherAgendaGlobal.IsPublished == null || teacherAgendaGlobal.IsPublished == false)
                         {
-                            str = "api/Agenda/Publish";
+                            relativePath = "api/Agenda/Publish";
                         }
                         else
                         {
-                            str = "api/Agenda/UnPublish";
+                            relativePath = "api/Agenda/UnPublish";
                         }
 
-                        var result = await cl.PostAsyncPublish(list, str);
+                        var result = await restClient.PostAsyncPublish(agendaIds, relativePath);
 
                         if (result != null)
                         {

@@ -25,8 +25,8 @@ namespace elvenex.Views.Agenda
             var _item = BindingContext as AssignmentAttachments;
             if (_item == null) return;
 
-            HtmlWebViewSource _lsHtmlWebViewSource = new HtmlWebViewSource();
-            _lsHtmlWebViewSource.Html = _item.AssignmentText;
+            HtmlWebViewSource htmlSource = new HtmlWebViewSource();
+            htmlSource.Html = _item.AssignmentText;
             if (_item.CanEdit == true)
             {
                 StackEdit.IsVisible = true;
@@ -43,7 +43,7 @@ namespace elvenex.Views.Agenda
             {
                 StackList.IsVisible = false;
             }
-            webviewText.Source = _lsHtmlWebViewSource;
+            webviewText.Source = htmlSource;
             if (string.IsNullOrEmpty(_item.Attachments))
             {
                 StackIamgeView.IsVisible = false;

@@ -16,11 +16,11 @@ namespace elvenex.Views.Agenda
 
         protected override void OnBindingContextChanged() 
         {
-            SetupCellAsync();
+            SetupCell();
             base.OnBindingContextChanged();
         }
 
-        public void SetupCellAsync()
+        public void SetupCell()
         {
             EditButton.IsEnabled = true;
             var item = BindingContext as Models.Assignments.AssignmentAttachments;

@@ -17,15 +17,15 @@ namespace elvenex.Views.Agenda
 		{
 			InitializeComponent ();
 
-            var stack1 = new StackLayout();
+            var stack = new StackLayout();
 
             SfRichTextEditor richTextEditor = new SfRichTextEditor { VerticalOptions = LayoutOptions.FillAndExpand };
             richTextEditor.Text = "The rich text editor component is WYSIWYG editor that provides the best user experience to create and update the content";
 
-            stack1.Children.Add(richTextEditor);
+            stack.Children.Add(richTextEditor);
             // Replaces the content that InitializeComponent built from the XAML, so it must run
             // after that call or the XAML's empty layout would win.
-            Content = stack1;
+            Content = stack;
         }
 
         public DateTime? Date

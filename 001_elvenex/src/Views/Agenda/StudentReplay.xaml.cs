@@ -260,8 +260,8 @@ namespace elvenex.Views.Agenda
                             AssignmentStudentsAnswersUnits.Add(AssignmentStudentsAnswersUnit);
 
                             string JsonString = JsonConvert.SerializeObject(AssignmentStudentsAnswersUnit);
-                            List<string> JsonString2 = new List<string>();
-                            JsonString2.Add(JsonString);
+                            List<string> jsonStrings = new List<string>();
+                            jsonStrings.Add(JsonString);
                             formData.Add(new StringContent(JsonString), "data[AssignmentStudentsAnswers]");
 
 
@@ -289,9 +289,9 @@ namespace elvenex.Views.Agenda
                                 await DisplayAlert("Something went wrong, please check internet connection", "", "Ok");
                             }
                         }
-                        catch (Exception eee)
+                        catch (Exception ex)
                         {
-                            var message = eee.Message;
+                            var message = ex.Message;
                             if (message == "1")
                             {
                                 message = "Something Went Wrong, Please Check Your Internet Connection";
@@ -302,7 +302,7 @@ namespace elvenex.Views.Agenda
                             }
                             else
                             {
-                                Static.RegisterLoginError(eee, "GetAssignmentListAsync", "Assignment Error", Static.UserId, Static.UserType, "AssignmentAttachments", Static.SchoolId);
+                                Static.RegisterLoginError(ex, "GetAssignmentListAsync", "Assignment Error", Static.UserId, Static.UserType, "AssignmentAttachments", Static.SchoolId);
                             }
                             await DisplayAlert(message, "", "Ok");
                         }
@@ -322,8 +322,8 @@ namespace elvenex.Views.Agenda
                             AssignmentStudentsAnswersUnit.IsDeleted = false;
                             AssignmentStudentsAnswersUnits.Add(AssignmentStudentsAnswersUnit);
 
-                            var PostResult = new Plugin.RestClient.RestClient<List<AssignmentStudentsAnswers>>();
-                            ResultModel contentModel = await PostResult.PostAsyncWithHttpMessage(AssignmentStudentsAnswersUnits, "api/AssignmentStudentsAnswers/UpdateAssignmentStudentsAnswers");
+                            var restClient = new Plugin.RestClient.RestClient<List<AssignmentStudentsAnswers>>();
+                            ResultModel contentModel = await restClient.PostAsyncWithHttpMessage(AssignmentStudentsAnswersUnits, "api/AssignmentStudentsAnswers/UpdateAssignmentStudentsAnswers");
                             if (contentModel != null)
                             {
                                 if (contentModel == null)
@@ -341,9 +341,9 @@ namespace elvenex.Views.Agenda
                                 await DisplayAlert("Something went wrong, please check internet connection", "", "Ok");
                             }
                         }
-                        catch (Exception eee)
+                        catch (Exception ex)
                         {
-                            var message = eee.Message;
+                            var message = ex.Message;
                             if (message == "1")
                             {
                                 message = "Something Went Wrong, Please Check Your Internet Connection";
@@ -354,7 +354,7 @@ namespace elvenex.Views.Agenda
                             }
                             else
                             {
-                                Static.RegisterLoginError(eee, "GetAssignmentListAsync", "Assignment Error", Static.UserId, Static.UserType, "AssignmentAttachments", Static.SchoolId);
+                                Static.RegisterLoginError(ex, "GetAssignmentListAsync", "Assignment Error", Static.UserId, Static.UserType, "AssignmentAttachments", Static.SchoolId);
                             }
                             await DisplayAlert(message, "", "Ok");
                         }
@@ -426,12 +426,12 @@ namespace elvenex.Views.Agenda
 
                 }
             }
-            catch (Exception eee)
+            catch (Exception ex)
             {
                 try
                 {
                     string message;
-                    message = eee.Message;
+                    message = ex.Message;
                     if (message == "1")
                     {
                         message = "Something Went Wrong, Please Check Your Internet Connection";
@@ -442,7 +442,7 @@ namespace elvenex.Views.Agenda
                     }
                     else
                     {
-                        Static.RegisterLoginError(eee, "DeleteAssignment", "Assignment Error", Static.UserId, Static.UserType, "AssignmentAttachments", Static.SchoolId);
+                        Static.RegisterLoginError(ex, "DeleteAssignment", "Assignment Error", Static.UserId, Static.UserType, "AssignmentAttachments", Static.SchoolId);
                     }
                     Device.BeginInvokeOnMainThread(async () =>
                     {

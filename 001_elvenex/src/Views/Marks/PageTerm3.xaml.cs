@@ -35,13 +35,13 @@ namespace elvenex.Views.Marks
                     try
                     {
                         RestClient<Term> restClient = new RestClient<Term>();
-                        var gr = await restClient.GetObjAsync("api/GradeSubject/PrintStudentMarksMobile?studentId=" + Helpers.Static.UserId.ToString());
+                        var reportUrl = await restClient.GetObjAsync("api/GradeSubject/PrintStudentMarksMobile?studentId=" + Helpers.Static.UserId.ToString());
                         Helpers.Static.Load = true;
-                        if (gr != "Error")
+                        if (reportUrl != "Error")
                         {
                             try
                             {
-                                Device.OpenUri(new Uri(gr));
+                                Device.OpenUri(new Uri(reportUrl));
                             }
                             catch (Exception e)
                             {
