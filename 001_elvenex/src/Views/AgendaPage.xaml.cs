@@ -16,7 +16,7 @@ namespace elvenex.Views
         public AgendaPage()
         {
             InitializeComponent();
-            FlowDirection = global::elvenex.Helpers.Static.GetFlowDirection();
+            FlowDirection = Static.GetFlowDirection();
             BindingContext = new AssignmentViewModel();
         }
 

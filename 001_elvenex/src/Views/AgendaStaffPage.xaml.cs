@@ -25,9 +25,9 @@ namespace elvenex.Views
         }
         public ICommand CalendarCellTapped { get; set; }
 
-        void CellTapped(CalendarTappedEventArgs obj)
+        void CellTapped(CalendarTappedEventArgs args)
         {
-            this.CommandText = obj.DateTime.ToString("dd/MM/yyyy") + " " + obj.SelectedAppointment;
+            this.CommandText = args.DateTime.ToString("dd/MM/yyyy") + " " + args.SelectedAppointment;
         }
         public AgendaStaffPage()
         {

@@ -48,34 +48,34 @@ namespace elvenex.Views
 
         private void calendar_NativeControlLoaded(object sender, EventArgs e)
         {
-            var categoryRadCalendar = sender as RadCalendar;
-            categoryRadCalendar.TrySetViewMode(CalendarViewMode.Week, false);
+            var calendar = sender as RadCalendar;
+            calendar.TrySetViewMode(CalendarViewMode.Week, false);
         }
 
         private async void Switch_Toggled(object sender, ToggledEventArgs e)
         {
             try
             {
-                var switchList = (ListSwitch)sender;
-                if (switchList.IsToggled == true)
+                var listSwitch = (ListSwitch)sender;
+                if (listSwitch.IsToggled == true)
                 {
-                    if (switchList.AttendItem == null)
+                    if (listSwitch.AttendItem == null)
                     {
-                        var Attendense = new Attendance();
-                        Attendense.AbsenceDay= calendar2.SelectedDate.Value;
-                        Attendense.StudentId = switchList.ConfigurationItem.StudentID;
-                        Attendense.AbsenceReason = "-";
-                        switchList.AttendItem = Attendense;
+                        var attendance = new Attendance();
+                        attendance.AbsenceDay= calendar2.SelectedDate.Value;
+                        attendance.StudentId = listSwitch.ConfigurationItem.StudentID;
+                        attendance.AbsenceReason = "-";
+                        listSwitch.AttendItem = attendance;
                         var restClient = new RestClient<Attendance>();
                         try
                         {
-                            var id = await restClient.PostAsyncAttandence(Attendense, "api/Attendance/");
+                            var id = await restClient.PostAsyncAttandence(attendance, "api/Attendance/");
                             if (id != 0)
-                              switchList.AttendItem.Id = id;
+                              listSwitch.AttendItem.Id = id;
                             else
                             {
-                                switchList.AttendItem = null;
-                                switchList.IsToggled = false;
+                                listSwitch.AttendItem = null;
+                                listSwitch.IsToggled = false;
                             }
                         }
                         catch (Exception ex)
@@ -85,19 +85,19 @@ namespace elvenex.Views
                     }
 
                 }
-                else if (switchList.AttendItem != null)
+                else if (listSwitch.AttendItem != null)
                 {
                     var restClient = new RestClient<Attendance>();
                     try
                     {
-                        var result = await restClient.DeleteAsync(switchList.AttendItem.Id, "api/Attendance/DeleteAttendance");
+                        var result = await restClient.DeleteAsync(listSwitch.AttendItem.Id, "api/Attendance/DeleteAttendance");
 
                         if (result) {
-                            switchList.AttendItem = null;
+                            listSwitch.AttendItem = null;
                         }
                         else
                         {
-                            switchList.IsToggled = true;
+                            listSwitch.IsToggled = true;
                         }
                     }
                     catch (Exception ex)

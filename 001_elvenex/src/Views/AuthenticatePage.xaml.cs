@@ -24,19 +24,19 @@ namespace elvenex.Views
             InitializeComponent();
 
             FlowDirection = Helpers.Static.GetFlowDirection();
-            var top = new ToolbarItem
+            var signOutItem = new ToolbarItem
             {
                 Command = new Command((sender) =>
                 {
                     SignOut();
                 }
                 ),
-                Icon = (FileImageSource)"logout.png",
+                Icon = "logout.png",
                 Name = "Sign Out",
                 Priority = 0
             };
 
-            ToolbarItems.Add(top);
+            ToolbarItems.Add(signOutItem);
 
             if (Helpers.Static.HasMultipleLogin)
             {
@@ -118,19 +118,19 @@ namespace elvenex.Views
                         ItemsSource = SchoolByLogin,
                         GroupHeaderTemplate = new DataTemplate(() =>
                         {
-                            Label label1 = new Label()
+                            Label schoolNameLabel = new Label()
                             {
                                 FontSize = 18,
                                 TextColor = Color.Black,
                                 FontAttributes = FontAttributes.Bold
                             };
-                            label1.SetBinding(Label.TextProperty, "SchoolName");
+                            schoolNameLabel.SetBinding(Label.TextProperty, "SchoolName");
                             return new ViewCell
                             {
                                 View = new StackLayout
                                 {
                                     Padding = new Thickness(10, 10),
-                                    Children = { label1 }
+                                    Children = { schoolNameLabel }
                                 }
                             };
                         }),

@@ -119,11 +119,11 @@ namespace elvenex.Views
         {
             if (SelecteEventsListView.SelectionMode == Telerik.XamarinForms.DataControls.ListView.SelectionMode.Single)
             {
-                var part = (CalendarEvent) e.Item;
-                if (part.CalendarEventDescriptionList!=null)
+                var calendarEvent = (CalendarEvent) e.Item;
+                if (calendarEvent.CalendarEventDescriptionList!=null)
                 {
-                    CalendarEventDetailsPage page = new CalendarEventDetailsPage(part.CalendarEventDescriptionList,
-                        part.Title);
+                    CalendarEventDetailsPage page = new CalendarEventDetailsPage(calendarEvent.CalendarEventDescriptionList,
+                        calendarEvent.Title);
                     Navigation.PushAsync(page);
                 }
             }

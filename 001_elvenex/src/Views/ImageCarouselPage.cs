@@ -14,7 +14,7 @@ namespace elvenex.Views
 
     {
         private string imagePath;
-        private int v;
+        private int index;
 
         public ImageCarouselPage()
         {
@@ -59,7 +59,7 @@ namespace elvenex.Views
             }
         }
 
-        public ImageCarouselPage(string imagePath, int v)
+        public ImageCarouselPage(string imagePath, int index)
         {
             InitializeComponent();
             this.FlowDirection = Helpers.Static.GetFlowDirection();

@@ -58,7 +58,7 @@ namespace elvenex.Views
             }
             else
             {
-                BloopyScrollView scrollView = ((BloopyScrollView)sender);
+                BloopyScrollView scrollView = (BloopyScrollView)sender;
                 if (scrollView.ScrollY > 5)
                 {
                     if (scrollView.ScrollY >= (scrollView.ContentSize.Height - scrollView.Height))
@@ -150,11 +150,11 @@ namespace elvenex.Views
 				{
 					BackButton.IsVisible = false;
 				}
-				notLit = Helpers.Static.notList.Skip(((page - 1) * itemsPerPage)).Take(itemsPerPage).ToList();
+				notLit = Helpers.Static.notList.Skip((page - 1) * itemsPerPage).Take(itemsPerPage).ToList();
 				if (notLit.Count() <= 0)
 				{
 					page = 1;
-					notLit = Helpers.Static.notList.Skip(((page - 1) * itemsPerPage)).Take(itemsPerPage).ToList();
+					notLit = Helpers.Static.notList.Skip((page - 1) * itemsPerPage).Take(itemsPerPage).ToList();
 				}
 			}
 			try
@@ -180,7 +180,7 @@ namespace elvenex.Views
 							};
 							if (item.ImageArr.Length > 1)
 							{
-								foreach (var items in item.ImageArr)
+								foreach (var imagePath in item.ImageArr)
 								{
 									CachedImage image = new CachedImage()
 									{
@@ -195,7 +195,7 @@ namespace elvenex.Views
                                         LoadingPlaceholder = "placeholder.png",
                                         ErrorPlaceholder = "placeholder.png",
 										Aspect = Aspect.AspectFill,
-										Source = items
+										Source = imagePath
 									};
 
                                     StackLayout image_frameLayout = new StackLayout()

@@ -100,13 +100,13 @@ namespace elvenex.Views
             {
                 App.storeService.DeleteCredentials();
                 App.storeService.DeleteMultiLogins();
-                Helpers.Static.UserName = default;
-                Helpers.Static.Password = default;
+                Helpers.Static.UserName = null;
+                Helpers.Static.Password = null;
                 Helpers.Static.HasMultipleLogin = false;
                 Helpers.Static.UserFullName = null;
                 Helpers.Static.notList = null;
                 Helpers.Static.UserId = 0;
-                Helpers.Static.UserType = default;
+                Helpers.Static.UserType = null;
                 Xamarin.Forms.Application.Current.MainPage = new loginPage();
             }
         }
@@ -115,7 +115,7 @@ namespace elvenex.Views
         /// Does the same as the toolbar command: account selection when several logins exist,
         /// otherwise sign out.
         /// </summary>
-        private void qr(object sender)
+        private void HomeOrSignOut(object sender)
         {
             if (Helpers.Static.HasMultipleLogin)
                 Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new AuthenticatePage());

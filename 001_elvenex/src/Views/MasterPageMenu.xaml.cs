@@ -78,22 +78,22 @@ namespace elvenex.Views
                 // Cover fills the full width and 80% of the height, so a 250-high cell gives a
                 // 200-high cover. The logo starts at y=130, over the lower part of the cover, and
                 // the school name sits at (109, 220).
-                var viewCell = new RelativeLayout() { Padding = 0 };
-                viewCell.Children.Add(schoolThumbnail,
+                var coverLayout = new RelativeLayout() { Padding = 0 };
+                coverLayout.Children.Add(schoolThumbnail,
                 Constraint.Constant(0),
                 Constraint.Constant(0),
                 Constraint.RelativeToParent((parent) => { return parent.Width; }),
                 Constraint.RelativeToParent((parent) => { return parent.Height * 0.8; })
                 );
 
-                viewCell.Children.Add(schoolImage,
+                coverLayout.Children.Add(schoolImage,
                     Constraint.Constant(4),
                     Constraint.Constant(130),
                     Constraint.RelativeToParent((parent) => { return parent.Width * .5; }),
                 Constraint.RelativeToParent((parent) => { return parent.Height * .5; })
                 );
 
-                viewCell.Children.Add(new StackLayout()
+                coverLayout.Children.Add(new StackLayout()
                 {
                     Padding = new Thickness(5, 0, 0, 0),
                     Margin = new Thickness(15, 0, 0, 0),
@@ -106,7 +106,7 @@ namespace elvenex.Views
                     }
                 }, Constraint.Constant(109), Constraint.Constant(220));
 
-                hslayout.Children.Add(viewCell);
+                hslayout.Children.Add(coverLayout);
 
                 contentLayout.Children.Add(hslayout);
 
@@ -204,7 +204,6 @@ namespace elvenex.Views
         /// </summary>
         private void OnTap(object sender, ItemTappedEventArgs e)
         {
-            var listView = (ListView)sender;
             var listItem = (TopicsData)e.Item;
 
 
@@ -221,8 +220,8 @@ namespace elvenex.Views
             if (await DisplayAlert(AppResources.exist, AppResources.confirm_logout, AppResources.ok, AppResources.cancel))
             {
                 App.storeService.DeleteCredentials();
-                Static.UserName = default;
-                Static.Password = default;
+                Static.UserName = null;
+                Static.Password = null;
                 Static.SelectedClassName = "No Class Available";
                 Static.HasMultipleLogin = false;
                 Application.Current.MainPage = new loginPage();

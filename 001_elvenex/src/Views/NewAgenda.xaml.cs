@@ -29,7 +29,7 @@ namespace elvenex.Views
         {
             await PickAndShowFile(null);
         }
-        async void PickImage_Clicked(object sender, EventArgs args)
+        async void RemoveFile_Clicked(object sender, EventArgs args)
         {
             fileData = null;
             FileNameLabel.Text = null;
@@ -200,7 +200,7 @@ namespace elvenex.Views
                     ass.Staff_Grade_ID = TeacherAgenda.StaffGradeID;
                     ass.IsPublished = IsPublish == null ? TeacherAgenda.IsPublished : IsPublish;
                     ass.StartDate = selectedDate.Value;
-                    ass.DueDate = (selectedDate);
+                    ass.DueDate = selectedDate;
                     ass.AcademicYearID = Static.ActiveAcademicYear;
                     ass.CreatedDate = DateTime.Now;
                     ass.EndTime = TeacherAgenda.EndTime;
@@ -223,23 +223,23 @@ namespace elvenex.Views
                         ass.Attachments = content + "," + fileData.FileName;
                     }
                     ass.StaffGrades = new StaffClass() { ClassId = Static.ClassId, GradeSection = Static.section };
-                    var UservRestVr = new RestClient<Assignment>();
-                    bool Post = false;
+                    var restClient = new RestClient<Assignment>();
+                    bool saved = false;
 
                     try
                     {
 
                         if (ass.Id > 0)
                         {
-                            Post = await UservRestVr.PostAsync(ass, "api/Agenda/EditAgenda");
+                            saved = await restClient.PostAsync(ass, "api/Agenda/EditAgenda");
                         }
                         else
                         {
-                            Post = await UservRestVr.PostAsync(ass, "api/Agenda");
+                            saved = await restClient.PostAsync(ass, "api/Agenda");
 
                         }
                         Static.Load = true;
-                        if (Post)
+                        if (saved)
                         {
                             if (IsPublish == true)
                             {

@@ -25,8 +25,8 @@ namespace elvenex.Views
         public TopicDataDetails(List<SchoolTopicData> schoolTopicDatalst)
         {
             InitializeComponent();
-            StackLayout stackLayout = new StackLayout();
-            Label ExmLabel = new Label
+            StackLayout pageLayout = new StackLayout();
+            Label closeLabel = new Label
             {
                 HeightRequest = 30,
                 WidthRequest = 30,
@@ -43,7 +43,7 @@ namespace elvenex.Views
                 // hardware back button were pressed.
                 this.SendBackButtonPressed();
             };
-            ExmLabel.GestureRecognizers.Add(tapGestureRecognizer);
+            closeLabel.GestureRecognizers.Add(tapGestureRecognizer);
 
             StackLayout titleStackLayout = new StackLayout
             {
@@ -52,20 +52,20 @@ namespace elvenex.Views
                 BackgroundColor = Color.FromHex("#2196F3"),
                 HorizontalOptions = LayoutOptions.FillAndExpand
             };
-            titleStackLayout.Children.Add(ExmLabel);
-            stackLayout.Children.Add(titleStackLayout);
-            stackLayout.BackgroundColor = Color.Transparent;
-            stackLayout.Orientation = StackOrientation.Vertical;
-            stackLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
-            stackLayout.Spacing = 10.0;
+            titleStackLayout.Children.Add(closeLabel);
+            pageLayout.Children.Add(titleStackLayout);
+            pageLayout.BackgroundColor = Color.Transparent;
+            pageLayout.Orientation = StackOrientation.Vertical;
+            pageLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
+            pageLayout.Spacing = 10.0;
             // Each item becomes one Frame card. isImage is checked first, so an item with both
             // flags shows only its image. An item with neither flag adds nothing. An empty list
             // leaves only the title bar.
             foreach (SchoolTopicData schoolTopicData in schoolTopicDatalst)
             {
-                StackLayout stackLayout2 = new StackLayout();
-                stackLayout2.Orientation = StackOrientation.Horizontal;
-                stackLayout2.Spacing = 10.0;
+                StackLayout cardLayout = new StackLayout();
+                cardLayout.Orientation = StackOrientation.Horizontal;
+                cardLayout.Spacing = 10.0;
                 if (schoolTopicData.isImage)
                 {
                     CachedImage cachedImage = new CachedImage
@@ -79,29 +79,29 @@ namespace elvenex.Views
                         LoadingPlaceholder = "placeholder.png",
                         RetryDelay = 250
                     };
-                    stackLayout2.Children.Add(cachedImage);
+                    cardLayout.Children.Add(cachedImage);
                     // A horizontal scroll lets an image wider than the screen be scrolled sideways
                     // instead of being cut off.
-                    ScrollView scrollView = new ScrollView
+                    ScrollView imageScrollView = new ScrollView
                     {
                         HorizontalOptions = LayoutOptions.Center,
                         Orientation = ScrollOrientation.Horizontal,
-                        Content = stackLayout2
+                        Content = cardLayout
                     };
-                    StackLayout stackLayout3 = new StackLayout();
-                    stackLayout3.Children.Add(scrollView);
-                    Frame item = new Frame
+                    StackLayout imageCardLayout = new StackLayout();
+                    imageCardLayout.Children.Add(imageScrollView);
+                    Frame imageFrame = new Frame
                     {
-                        Content = stackLayout3
+                        Content = imageCardLayout
                     };
-                    stackLayout.Children.Add(item);
+                    pageLayout.Children.Add(imageFrame);
                 }
                 else if (schoolTopicData.istext)
                 {
                     // A text card reuses the row layout but stacks its content vertically.
-                    stackLayout2.Orientation = StackOrientation.Vertical;
-                    stackLayout2.Spacing = 20.0;
-                    StackLayout stackLayout4 = new StackLayout();
+                    cardLayout.Orientation = StackOrientation.Vertical;
+                    cardLayout.Spacing = 20.0;
+                    StackLayout textLayout = new StackLayout();
                     HyperLinkLabel hyperLinkLabel = new HyperLinkLabel
                     {
                         Text = schoolTopicData.text,
@@ -121,22 +121,22 @@ namespace elvenex.Views
                     {
                         hyperLinkLabel.HorizontalTextAlignment = TextAlignment.Start;
                     }
-                    stackLayout4.Children.Add(hyperLinkLabel);
-                    stackLayout2.Children.Add(stackLayout4);
-                    Frame item2 = new Frame
+                    textLayout.Children.Add(hyperLinkLabel);
+                    cardLayout.Children.Add(textLayout);
+                    Frame textFrame = new Frame
                     {
-                        Content = stackLayout2
+                        Content = cardLayout
                     };
-                    stackLayout.Children.Add(item2);
+                    pageLayout.Children.Add(textFrame);
                 }
             }
             // Vertical scrolling lets any number of cards fit on the page.
-            ScrollView scrollView2 = new ScrollView
+            ScrollView pageScrollView = new ScrollView
             {
-                Content = stackLayout
+                Content = pageLayout
             };
-            scrollView2.Orientation = ScrollOrientation.Vertical;
-            Content = scrollView2;
+            pageScrollView.Orientation = ScrollOrientation.Vertical;
+            Content = pageScrollView;
         }
     }
 }
