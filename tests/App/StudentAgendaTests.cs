@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.App
 {
-    /// <summary>The student's agenda by day, an entry's assignment items, and the student's reply (issue 5).</summary>
+    /// <summary>The student's agenda by day, an entry's assignment items, and the student's reply.</summary>
     public class StudentAgendaTests
     {
         static readonly string Yesterday = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
@@ -65,7 +65,7 @@ namespace Tests.App
         [Fact]
         public void Reply_TextThenFile_IsSavedAndReadBack_AndRemovingTheFileRemovesItOnTheServer()
         {
-            var file = Path.Combine(Path.GetTempPath(), "issue5-answer-" + Guid.NewGuid().ToString("N") + ".pdf");
+            var file = Path.Combine(Path.GetTempPath(), "reply-answer-" + Guid.NewGuid().ToString("N") + ".pdf");
             File.WriteAllText(file, "my answer");
             try
             {
@@ -104,7 +104,7 @@ namespace Tests.App
         [Fact]
         public void Reply_WithNeitherTextNorFile_OrWithAFileTheServerRefused_ShowsTheMessageAndStays()
         {
-            var file = Path.Combine(Path.GetTempPath(), "issue5-big-" + Guid.NewGuid().ToString("N") + ".pdf");
+            var file = Path.Combine(Path.GetTempPath(), "reply-big-" + Guid.NewGuid().ToString("N") + ".pdf");
             using (var stream = File.Create(file))
                 stream.SetLength(31 * 1000 * 1000); // over the server's request size limit
             try
